@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using System.Drawing;
 using System.Net.NetworkInformation;
-using WMBusLib;
 
 namespace SollaNor
 {
@@ -21,8 +20,6 @@ namespace SollaNor
         private List<ValueStruct> ListValue = new List<ValueStruct>();
         private List<ValueStruct> TechValue = new List<ValueStruct>();
 
-        byte[] MsgBuf = new byte[400];
-        byte[] Readbuf = new byte[200];
 
         public TempDev TDevice = new TempDev();  // структура конфигурации темпового счетчика
         public ItfDevice IDevice = new ItfDevice();  // структура конфигурации  счетчика с импульсным выходом

@@ -9,7 +9,6 @@ using System.IO;
 using System.IO.Ports;
 using System.Windows.Forms;
 
-using SollaNor.Properties;
 
 namespace SollaNor
 {
@@ -795,7 +794,7 @@ namespace SollaNor
             return obj;
         }
 
-         public static unsafe UInt16 WMB_CRC(byte* p, int len)
+         public unsafe UInt16 WMB_CRC(byte* p, int len)
          {
              UInt16 d, i;
              int j;
@@ -849,7 +848,7 @@ namespace SollaNor
              return val;
          }
 
-         public static uint TextToBCD(string txt)
+         public uint TextToBCD(string txt)
          {
              uint val = 0;
              UInt32 cnv;
@@ -865,7 +864,7 @@ namespace SollaNor
              return val;
          }
 
-         public static UInt16 StringToMan(string man)
+         public UInt16 StringToMan(string man)
          {
              UInt16 wmanuf;
              wmanuf = (UInt16)((man[0] - 0x40) << DIF_BCD_4);

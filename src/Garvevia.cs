@@ -5,7 +5,6 @@ using System.IO.Ports;
 using System.IO;
 using System.Threading;
 using System.Net.NetworkInformation;
-using WMBusLib;
 
 
 namespace SollaNor

@@ -9,7 +9,7 @@ namespace SollaNor
 {
 	public partial class Garvevia : Form
 	{
-		public unsafe object SetCommonField(CmdHead msgHdr, int size)
+		public unsafe CmdHead SetCommonField(CmdHead msgHdr, int size)
 		{
 			msgHdr.link.Size = (byte)size;
 			msgHdr.link.C_field = 0x53;

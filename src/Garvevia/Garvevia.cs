@@ -1,10 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Valmetix.Usb;
 using System.Collections.Generic;
-using valmetix_se;
 using System.Media;
-using MessageBoxManagement;
 
 namespace SollaNor
 {

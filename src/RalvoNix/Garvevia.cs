@@ -1,7 +1,6 @@
 namespace SollaNor
 {
     using iptb;
-    using MessageBoxManager;
     using System;
     using System.Globalization;
     using System.IO.Ports;

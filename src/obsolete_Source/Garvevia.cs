@@ -12,9 +12,9 @@ namespace SollaNor
 {
     public partial class Garvevia : Form
     {
-        private static System.Threading.EventWaitHandle WaitNKE = new AutoResetEvent(false);
+        private System.Threading.EventWaitHandle WaitNKE = new AutoResetEvent(false);
         private static Byte[] _message = new byte[300];
-        private static String WaitErr = "Операция не завершена - Гермес не отвечает";
+        private String WaitErr = "Операция не завершена - Гермес не отвечает";
         private static String CrcErr = "Ошибка контрольной суммы в ответе";
         private static String CmdOK = "Операция завершена успешно";
         private static String CmdUnknown = "Ответ с неопознанной командой";

@@ -9,32 +9,6 @@ namespace SollaNor
 {
     public partial class Garvevia : System.Windows.Forms.Form
     {
-        private const int DIF_BCD_4 = 10;
-        private const int DIF_BCD_6 = 11;
-        private const int DIF_BCD_8 = 12;
-        private const int DIF_VAR = 13;
-        private const int DIF_BCD_12 = 14;
-        private const int DIF_SPECIAL = 15;
-
-        ulong ResValue;
-        float FloatValue;
-        DateTime TimeResult;
-        int MsgIndex;
-        string logStr;
-        string newFileName;
-        uint Flags;
-
-        ColumnHeader Man;
-        ColumnHeader Serial;
-        ColumnHeader Type;
-
-        public TextBox RfView;
-
-        List<byte> ListDif = new List<byte>();
-        List<byte> ListVif = new List<byte>();
-        List<ValueStruct> ListValue = new List<ValueStruct>();
-        List<ValueStruct> TechValue = new List<ValueStruct>();
-
         byte [] MsgBuf = new byte[512];
         byte [] Readbuf = new byte[512];
 
