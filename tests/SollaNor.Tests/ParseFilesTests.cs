@@ -1,0 +1,48 @@
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SollaNor.Tests
+{
+    // Эфир: разбор выгруженных файлов данных (.dat) и RSSI (.rss)
+    public class ParseFilesTests
+    {
+        [Fact]
+        public void DataAndRssiFilesAreWrittenOutInTheView()
+        {
+            string dir = Window.TempDir();
+            string dat = Path.Combine(dir, "G77700001.dat");
+            using (var w = new BinaryWriter(File.Create(dat)))
+            {
+                w.Write((ushort)20);                                            // длина записи
+                w.Write((ushort)0x0443); w.Write(0x12345678u); w.Write((byte)1); w.Write((byte)7);  // ABC, ID, версия, вода
+                w.Write(new byte[] { 0x04, 0x6D, 0x1E, 0x2A, 0x0F, 0x3C });     // 15.12.2024 10:30, тип F
+                w.Write(new byte[] { 0x04, 0x13, 0x39, 0x30, 0x00, 0x00 });     // 12345 л
+                w.Write((ushort)0);
+            }
+            string rss = Path.Combine(dir, "G77700001.rss");
+            using (var w = new BinaryWriter(File.Create(rss)))
+            {
+                w.Write(16u); w.Write((ushort)0x0443); w.Write(0x87654321u); w.Write((byte)2); w.Write((byte)22);
+                w.Write((ushort)2024); w.Write(new byte[] { 12, 15, 10, 30, 5 }); w.Write((sbyte)-70);
+            }
+
+            using (var ui = new Window())
+            {
+                ui.Tab("tabRadio");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), dat);
+                ui.Click("btnParseData");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), rss);
+                ui.Click("btnParseRSSI");
+
+                string view = ui.Form.RfView.Text;
+                Assert.Contains("Тип: 07 (Вода (счетчик)), Производитель: ABC,  Версия: = 01, ID: 12345678", view);
+                Assert.Contains("Date and Time: 15.12.2024  10:30:00", view);
+                Assert.Contains("Объем воды: 12.345 м.куб", view);
+                Assert.Contains("15.12.2024  10:30:05", view);
+                Assert.Contains("Тип: 16 (Холодная вода (счетчик)), Производитель: ABC,  Версия: = 02, ID: 87654321", view);
+                Assert.Contains("Уровень: -70", view);
+            }
+        }
+    }
+}

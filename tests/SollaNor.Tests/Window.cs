@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SollaNor.Tests
+{
+    // Окно конфигуратора под управлением теста: кнопки нажимаются, диалоги получают ответы,
+    // как это сделал бы пользователь.
+    public sealed class Window : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        public readonly Garvevia Form = new Garvevia();
+        public readonly List<string> Messages = new List<string>();     // заголовок и текст показанных сообщений
+        readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
+        readonly HashSet<Form> seen = new HashSet<Form>();
+        readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+
+        public Window()
+        {
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");    // как в Program.Main
+            timer.Tick += (s, e) => AnswerDialogs();
+            timer.Start();
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public T Get<T>(string name)
+        {
+            return (T)typeof(Garvevia).GetField(name, Any).GetValue(Form);
+        }
+
+        public string Status { get { return Get<ToolStripStatusLabel>("TslResult").Text; } }
+
+        public void Tab(string page)
+        {
+            Get<TabControl>("tabControl1").SelectedTab = Get<TabPage>(page);
+            Application.DoEvents();
+        }
+
+        public void Click(string button)
+        {
+            Get<Button>(button).PerformClick();
+            Application.DoEvents();
+        }
+
+        // ответ на следующее открывшееся окно
+        public void Answer(Action<Form> answer) { answers.Enqueue(answer); seen.Clear(); }
+
+        public void Press(DialogResult result)
+        {
+            Answer(f => Press(f, result));
+        }
+
+        public void Choose(CommonDialog dialog, string path)
+        {
+            Answer(f =>
+            {
+                if (dialog is FileDialog)
+                {
+                    Field<Control>(dialog, "fileNameComboBox").Text = path;
+                    Field<Button>(dialog, "openSaveButton").PerformClick();
+                }
+                else
+                {
+                    ((FolderBrowserDialog)dialog).SelectedPath = path;
+                    f.DialogResult = DialogResult.OK;
+                }
+            });
+        }
+
+        public static void Press(Form f, DialogResult result)
+        {
+            foreach (Control c in Controls(f))
+                if (c is Button && ((Button)c).DialogResult == result) { ((Button)c).PerformClick(); return; }
+            f.DialogResult = result;
+        }
+
+        static IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control cc in Controls(c)) yield return cc;
+            }
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().BaseType.GetField(name, Any).GetValue(o);
+        }
+
+        void AnswerDialogs()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (f == Form || !f.Visible || !seen.Add(f)) continue;
+                FieldInfo text = f.GetType().GetField("msgbox_text", Any);
+                Messages.Add(f.Text + ": " + (text == null ? "" : text.GetValue(f)));
+                if (answers.Count != 0) answers.Dequeue()(f);
+                else if (text != null) Press(f, DialogResult.OK);
+            }
+        }
+
+        // ждать условия, обрабатывая сообщения окна
+        public static bool WaitFor(Func<bool> condition, int ms = 5000)
+        {
+            for (DateTime end = DateTime.Now.AddMilliseconds(ms); !condition(); Thread.Sleep(50))
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+            }
+            return true;
+        }
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "garvevia-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            Form.Close();
+            Form.Dispose();
+        }
+    }
+}
