@@ -350,7 +350,7 @@ namespace SollaNor
             ComPort.WriteTimeout = 500;
             
             
-            ComPort.ReceivedBytesThreshold = 1;
+            if (System.Type.GetType("Mono.Runtime") == null) ComPort.ReceivedBytesThreshold = 1;  // в Mono не реализовано
             bool er = false;
             try
             {
@@ -455,6 +455,12 @@ namespace SollaNor
           
              
         }                  
+
+        // Mono не вызывает DataReceived: поток Parser опрашивает порт сам
+        public void PollPort()
+        {
+            if (ComPort.IsOpen && ComPort.BytesToRead > 0) port_DataReceived(ComPort, null);
+        }
 
         private void AllowConfBox(object sender, KeyEventArgs e)
         {

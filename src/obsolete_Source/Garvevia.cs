@@ -432,6 +432,7 @@ namespace SollaNor
             {
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
+                if (Type.GetType("Mono.Runtime") != null) parent.PollPort();
                 if (msgQueue.Count != 0)
                 {
                     Message = (Byte[])msgQueue.Dequeue();

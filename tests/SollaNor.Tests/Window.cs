@@ -50,6 +50,45 @@ namespace SollaNor.Tests
             Application.DoEvents();
         }
 
+        // порт заглушки концентратора (stubs/start.sh)
+        public static readonly string Port = Environment.GetEnvironmentVariable("GARVEVIA_PORT");
+        public static readonly string StubDir = Environment.GetEnvironmentVariable("GARVEVIA_DIR");
+
+        public void Open()
+        {
+            Click("btnScanPort");
+            Get<ComboBox>("SerialBox").SelectedItem = Port;
+            Click("btnOpen");
+        }
+
+        // открыть порт и прочитать концентратор по адресу, как набрал бы пользователь
+        public void Connect(string address)
+        {
+            Open();
+            Type(address);
+            Click("btnMainRead");
+        }
+
+        // набрать адрес в поле "Адрес": нажатия проходят через обработчики поля
+        public void Type(string text)
+        {
+            TextBox box = Get<TextBox>("ConfBox");
+            box.Text = "";
+            foreach (char c in text)
+            {
+                KeyEventArgs e = new KeyEventArgs((Keys)c);
+                Invoke(box, "OnKeyDown", e);
+                if (!e.SuppressKeyPress) box.AppendText(c.ToString());
+                Invoke(box, "OnKeyUp", new KeyEventArgs((Keys)c));
+            }
+            Application.DoEvents();
+        }
+
+        public static void Invoke(object o, string method, params object[] args)
+        {
+            o.GetType().GetMethod(method, Any).Invoke(o, args);
+        }
+
         // ответ на следующее открывшееся окно
         public void Answer(Action<Form> answer) { answers.Enqueue(answer); seen.Clear(); }
 
