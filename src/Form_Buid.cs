@@ -263,11 +263,11 @@ namespace SollaNor
         //---------------------------------------------
         private void Garvevia_FormClosing(object sender, FormClosingEventArgs e)
         {
+            SetComDefault();    // до остановки потока: под Mono он же читает порт
+
             // останавливаем поток работы с логом
             workerObject.RequestStop();
             workerThread.Join();
-
-            SetComDefault();
             
             if (ComPort != null) ComPort.Close();
         }

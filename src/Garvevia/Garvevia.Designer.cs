@@ -259,7 +259,7 @@ namespace SollaNor
         {
             if (chkLog.Checked)
             {
-                RfView.AppendText(str);
+                RfView.BeginInvoke((Action)(() => RfView.AppendText(str)));    // из потока Parser: в Mono окна не потокобезопасны
             }
         }
 

@@ -430,9 +430,9 @@ namespace SollaNor
         {
             while (!_shouldStop)
             {
-                System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
-                if (Type.GetType("Mono.Runtime") != null) parent.PollPort();
+                if (Type.GetType("Mono.Runtime") == null) System.Windows.Forms.Application.DoEvents();
+                else parent.PollPort();     // Mono: окна не потокобезопасны, а DataReceived не вызывается
                 if (msgQueue.Count != 0)
                 {
                     Message = (Byte[])msgQueue.Dequeue();

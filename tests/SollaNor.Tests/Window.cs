@@ -69,19 +69,26 @@ namespace SollaNor.Tests
             Click("btnMainRead");
         }
 
-        // набрать адрес в поле "Адрес": нажатия проходят через обработчики поля
+        // набрать текст в поле "Адрес" с клавиатуры (xdotool шлет нажатия в окно X)
         public void Type(string text)
         {
-            TextBox box = Get<TextBox>("ConfBox");
-            box.Text = "";
-            foreach (char c in text)
-            {
-                KeyEventArgs e = new KeyEventArgs((Keys)c);
-                Invoke(box, "OnKeyDown", e);
-                if (!e.SuppressKeyPress) box.AppendText(c.ToString());
-                Invoke(box, "OnKeyUp", new KeyEventArgs((Keys)c));
-            }
+            Get<TextBox>("ConfBox").Text = "";
+            Form.Activate();
+            Get<TextBox>("ConfBox").Focus();
             Application.DoEvents();
+            Xdotool("type --delay 20 " + text);
+        }
+
+        public void Keys(string keys)
+        {
+            Xdotool("key --delay 20 " + keys);
+        }
+
+        static void Xdotool(string args)
+        {
+            System.Diagnostics.Process p = System.Diagnostics.Process.Start("xdotool", args);
+            WaitFor(() => p.HasExited);
+            WaitFor(() => false, 200);
         }
 
         public static void Invoke(object o, string method, params object[] args)
