@@ -18,6 +18,7 @@ namespace SollaNor.Tests
 
         public readonly Garvevia Form = new Garvevia();
         public readonly List<string> Messages = new List<string>();     // заголовок и текст показанных сообщений
+        public readonly List<string> Statuses = new List<string>();     // все тексты строки результата
         readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
         readonly HashSet<Form> seen = new HashSet<Form>();
         readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -27,6 +28,7 @@ namespace SollaNor.Tests
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");    // как в Program.Main
             timer.Tick += (s, e) => AnswerDialogs();
             timer.Start();
+            Get<ToolStripStatusLabel>("TslResult").TextChanged += (s, e) => Statuses.Add(Status);
             Form.Show();
             Application.DoEvents();
         }
@@ -56,6 +58,7 @@ namespace SollaNor.Tests
 
         public void Open()
         {
+            Tab("tabMain");
             Click("btnScanPort");
             Get<ComboBox>("SerialBox").SelectedItem = Port;
             Click("btnOpen");
@@ -94,6 +97,19 @@ namespace SollaNor.Tests
         public static void Invoke(object o, string method, params object[] args)
         {
             o.GetType().GetMethod(method, Any).Invoke(o, args);
+        }
+
+        // выделить строки списка, в которых есть любой из текстов
+        public static void Select(ListView view, params string[] texts)
+        {
+            foreach (ListViewItem item in view.Items)
+                item.Selected = item.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(s => texts.Contains(s.Text));
+        }
+
+        // тексты столбца списка
+        public static string[] Column(ListView view, int column)
+        {
+            return view.Items.Cast<ListViewItem>().Select(i => i.SubItems[column].Text).ToArray();
         }
 
         // ответ на следующее открывшееся окно
@@ -148,7 +164,7 @@ namespace SollaNor.Tests
             {
                 if (f == Form || !f.Visible || !seen.Add(f)) continue;
                 FieldInfo text = f.GetType().GetField("msgbox_text", Any);
-                Messages.Add(f.Text + ": " + (text == null ? "" : text.GetValue(f)));
+                if (text != null) Messages.Add(f.Text + ": " + text.GetValue(f));
                 if (answers.Count != 0) answers.Dequeue()(f);
                 else if (text != null) Press(f, DialogResult.OK);
             }
