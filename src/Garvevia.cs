@@ -224,7 +224,7 @@ namespace SollaNor
         {
 
             uint pack;
-            if (len > 11)
+            if (len > 7)    // в str1 после позиции помещается 7 байт
                 pack = len - 7; // длина передачи данных в упаковках
             else pack = 0;
 

@@ -110,10 +110,10 @@ namespace SollaNor.Stubs
                 case UdCmd.UD_TRANS:
                 case UdCmd.UD_REQ:
                 case UdCmd.UD_BROAD:
-                case UdCmd.UD_MEAS:
                 case UdCmd.UD_SPROT:
                 case UdCmd.UD_RPROT:
                     return Snd(0);
+                case UdCmd.UD_MEAS:
                 case UdCmd.UD_TMEM: return Snd(1);
                 case UdCmd.UD_TGSM:
                 case UdCmd.UD_TETH:
@@ -194,6 +194,7 @@ namespace SollaNor.Stubs
         {
             int start = (int)Marshal.OffsetOf(typeof(StringCmd), "str1");
             byte[] p = new byte[count];
+            f = Device.Bytes(Device.Read<StringCmd>(f));       // короткий кадр дополняется нулями
             for (int i = 0; i < count; i++)
                 p[i] = f[i < 11 ? start + i : start + 13 + (i - 11) / 16 * 18 + (i - 11) % 16];
             return p;

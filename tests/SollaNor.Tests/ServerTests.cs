@@ -15,6 +15,9 @@ namespace SollaNor.Tests
             using (var ui = new Window())
             {
                 ui.Connect("77700001");
+                ui.Tab("tabTechno");
+                ui.Click("btnReadDeviceLen");
+                string size = ui.Get<TextBox>("RfLenBox").Text;
                 ui.Tab("tabServer");
                 ui.Get<TextBox>("DomainBox").Text = "data.hermes-net.example.ru";    // несколько блоков
                 ui.Get<TextBox>("PortBox").Text = "8080";
@@ -22,7 +25,7 @@ namespace SollaNor.Tests
                 ui.Get<TextBox>("PinBox").Text = "1234";
                 ui.Click("btnGSMWrite");
                 Assert.Contains(CmdOK, ui.Statuses);
-                Assert.Equal("64", ui.Get<TextBox>("RfLenBox").Text);
+                Assert.Equal(size, ui.Get<TextBox>("RfLenBox").Text);
 
                 ui.Click("btnGSMRead");
                 Assert.Equal(CmdOK, ui.Status);
@@ -32,7 +35,7 @@ namespace SollaNor.Tests
                 ui.Get<TextBox>("RfLenBox").Text = "";
                 ui.Tab("tabTechno");
                 ui.Click("btnReadDeviceLen");
-                Assert.Equal("64", ui.Get<TextBox>("RfLenBox").Text);              // размер данных - как был
+                Assert.Equal(size, ui.Get<TextBox>("RfLenBox").Text);              // размер данных - как был
             }
         }
 

@@ -84,6 +84,8 @@ namespace SollaNor.Tests
 
         public void Keys(string keys)
         {
+            Form.Activate();
+            Application.DoEvents();
             Xdotool("key --delay 20 " + keys);
         }
 

@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SollaNor.Tests
+{
+    // Технология и Настройка: режим, размер данных, журнал, запрос и сброс, прошивка, радио, тесты, адрес, защита
+    public class TechnoTests
+    {
+        const string CmdOK = "Операция завершена успешно";
+
+        static string Download(Window ui, string dir, string name)
+        {
+            ui.Get<TextBox>("PathBox").Text = dir;
+            ui.Tab("tabTechno");
+            ui.Click("btnDownLoad");
+            return dir + "\\" + name;
+        }
+
+        [Fact]
+        public void OperatingModeIsWrittenAndReadBack()
+        {
+            using (var ui = new Window())
+            {
+                ui.Connect("77700001");
+                ui.Tab("tabTechno");
+                ui.Get<RadioButton>("rbtListen").Checked = true;
+                ui.Click("btnWriteMode");
+                ui.Get<RadioButton>("rbtReceive").Checked = true;
+                ui.Click("btnReadMode");
+                Assert.True(ui.Get<RadioButton>("rbtListen").Checked);
+                ui.Get<RadioButton>("rbtReceive").Checked = true;
+                ui.Click("btnWriteMode");
+                ui.Click("btnReadMode");
+                Assert.True(ui.Get<RadioButton>("rbtReceive").Checked);
+            }
+        }
+
+        [Fact]
+        public void DataSizeIsWrittenAndReadBackAndUnder40IsRefused()
+        {
+            using (var ui = new Window())
+            {
+                ui.Connect("77700002");
+                ui.Tab("tabTechno");
+                TextBox size = ui.Get<TextBox>("RfLenBox");
+                size.Text = "100";
+                ui.Click("btnWriteDeviceLen");
+                size.Text = "39";
+                ui.Click("btnWriteDeviceLen");
+                Assert.Equal(new[] { "Ошибка размера: Размер данных не может быть меньше 40 байт" }, ui.Messages);
+                ui.Click("btnReadDeviceLen");
+                Assert.Equal("100", size.Text);
+                size.Text = "64";
+                ui.Click("btnWriteDeviceLen");
+            }
+        }
+
+        [Fact]
+        public void JournalIsDownloadedAbortedAndItsFilesParsed()
+        {
+            string dir = Window.TempDir();
+            using (var ui = new Window())
+            {
+                ui.Connect("77700002");
+                string dat = Download(ui, dir, "G77700002.dat");
+                Assert.Equal("Выгрузка закончена", ui.Status);
+                Assert.Equal(3 * 24, new FileInfo(dat).Length);
+
+                ui.Tab("tabRadio");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), dat);
+                ui.Click("btnParseData");
+                string view = ui.Form.RfView.Text;
+                Assert.Contains(String.Format("Date and Time: {0:dd/MM/yyy  HH:mm:ss}", DateTime.Today), view);
+                Assert.Contains("Объем воды: 12.345 м.куб", view);
+                Assert.Contains("Электроэнергия: 987.654 кВт.час", view);
+                Assert.Contains("Тепловая энергия: 4321 кВт.час", view);
+
+                ToolStripStatusLabel status = ui.Get<ToolStripStatusLabel>("TslResult");
+                EventHandler abort = (s, e) => { if (status.Text == "00000000") ui.Click("btnAbortDownLoad"); };
+                status.TextChanged += abort;                            // Прервать, когда запрошена вторая запись
+                string part = Download(ui, dir, "G77700002_0.dat");
+                status.TextChanged -= abort;
+                Assert.Equal("Выгрузка прервана", ui.Status);
+                Assert.Equal(2 * 24, new FileInfo(part).Length);
+
+                ui.Get<RadioButton>("rbtListen").Checked = true;
+                ui.Click("btnWriteMode");
+                string rss = Download(ui, dir, "G77700002.rss");
+                ui.Get<RadioButton>("rbtReceive").Checked = true;
+                ui.Click("btnWriteMode");
+                Assert.Equal(3 * 20, new FileInfo(rss).Length);
+                ui.Tab("tabRadio");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), rss);
+                ui.Click("btnParseRSSI");
+                Assert.Contains("ID: 12345678\r\nУровень: -50", ui.Form.RfView.Text);
+                Assert.Contains("ID: 31415926\r\nУровень: -56", ui.Form.RfView.Text);
+            }
+        }
+
+        [Fact]
+        public void JournalIsClearedOnlyOnYes()
+        {
+            string dir = Window.TempDir();
+            using (var ui = new Window())
+            {
+                ui.Connect("77700001");
+                ui.Tab("tabTechno");
+                ui.Press(DialogResult.No);
+                ui.Click("btnClearJournal");
+                Assert.Equal(3 * 24, new FileInfo(Download(ui, dir, "G77700001.dat")).Length);
+                ui.Press(DialogResult.Yes);
+                ui.Click("btnClearJournal");
+                Assert.Equal(0, new FileInfo(Download(ui, dir, "G77700001_0.dat")).Length);
+            }
+        }
+
+        [Fact]
+        public void RequestIsAcknowledgedAndResetRestartsTheDevice()
+        {
+            using (var ui = new Window())
+            {
+                ui.Connect("77700001");
+                ui.Tab("tabTechno");
+                ui.Click("btnRequest");
+                Assert.Equal(CmdOK, ui.Status);
+                ui.Click("btnReset");
+                Assert.NotEqual("Операция не завершена - Гермес не отвечает", ui.Status);
+                ui.Click("btnRequest");
+                Assert.Equal(CmdOK, ui.Status);
+            }
+        }
+
+        [Fact]
+        public void FirmwareIsLoadedByteForByteAndTheLoadCancels()
+        {
+            string dir = Window.TempDir();
+            string hex = Path.Combine(dir, "fw.hex");
+            File.WriteAllText(hex, String.Concat(Enumerable.Range(0, 12).Select(i => String.Format(":10{0:X4}000102030405060708090A0B0C0D0E0F{1:X2}\r\n", i * 16, i))));
+            string bin = Path.Combine(dir, "fw.bin");
+            byte[] data = new byte[2 * 135 + 10];                     // последняя часть - 10 байт
+            new Random(7).NextBytes(data);
+            File.WriteAllBytes(bin, data);
+            using (var ui = new Window())
+            {
+                ui.Connect("77700002");                                 // IC: текстовая загрузка
+                ui.Tab("tabTechno");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), hex);
+                ui.Click("btnOldLoad");
+                Assert.Contains("Программирование: Программирование эакончено", ui.Messages);
+                Assert.Equal(File.ReadAllBytes(hex), File.ReadAllBytes(Path.Combine(Window.StubDir, "fw77700002.bin")));
+
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), hex);
+                ui.Answer(f => ((Button)f.Controls["btnBreak"]).PerformClick());
+                ui.Click("btnOldLoad");
+                Assert.Contains("Программирование: Программирование прервано пользователем", ui.Messages);
+
+                ui.Connect("77700001");                                 // PM: двоичная загрузка
+                ui.Tab("tabTechno");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), bin);
+                ui.Click("btnLoadProg");
+                Assert.Equal(data, File.ReadAllBytes(Path.Combine(Window.StubDir, "fw77700001.bin")));
+            }
+        }
+    }
+}
