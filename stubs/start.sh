@@ -14,7 +14,7 @@ export GARVEVIA_DIR=$(mktemp -d)
 socat pty,raw,echo=0,link="$GARVEVIA_PORT" pty,raw,echo=0,link="$GARVEVIA_DIR/device" & socat_pid=$!
 trap 'kill $socat_pid $dev_pid 2>/dev/null; rm -rf "$GARVEVIA_DIR"' EXIT
 while [ ! -e "$GARVEVIA_DIR/device" ]; do sleep 0.1; done
-# концентраторы <адрес>:<код устройства>: PM с интерфейсами и IC
+# концентраторы <адрес>:<код устройства>: PM с интерфейсами и IC (GARVEVIA_HERMES="" - ни одного)
 mono "$here/Device/bin/Debug/net48/Device.exe" "$GARVEVIA_DIR/device" "$GARVEVIA_DIR" "$here/meters.grm" \
-    77700001:4105 77700002:3700 & dev_pid=$!
+    ${GARVEVIA_HERMES-77700001:4105 77700002:3700} & dev_pid=$!
 LD_PRELOAD="$here/bin/libptyioctl.so" "$@"

@@ -277,6 +277,12 @@ namespace SollaNor
 				return false;
 
 			AckHead hAck = this.Deserialize<AckHead>(ComBuf);
+			if (sendCmd == UdCmd.UD_BROAD && hAck.link.C_field == 0x00)	// ответ на поиск: адрес Гермеса в список
+			{
+				string sAddr = String.Format("{0:X}", hAck.link.IdNum);
+				GarveviaView.BeginInvoke((Action)(() => { if (!GarveviaView.Items.ContainsKey(sAddr)) GarveviaView.Items.Add(sAddr, sAddr, -1); }));
+				return true;
+			}
 			if (hAck.link.C_field != 0x00 || hAck.link.IdNum != TextToBCD(ConfBox.Text))
 				return false;
 

@@ -149,5 +149,23 @@ namespace SollaNor.Tests
                 Assert.False(ui.Get<Button>("btnMainRead").Enabled);
             }
         }
+
+        [Fact]
+        public void SearchListsEveryConcentratorOnceAndADoubleClickReadsIt()
+        {
+            using (var ui = new Window())
+            {
+                ui.Open();
+                ListView found = ui.Get<ListView>("GarveviaView");
+                ui.Click("btnBroad");
+                Window.WaitFor(() => found.Items.Count == 2);
+                Assert.Equal(new[] { "77700001", "77700002" }, Window.Column(found, 0));
+
+                Window.Select(found, "77700002");
+                Window.Invoke(found, "OnItemActivate", EventArgs.Empty);
+                Assert.Equal("77700002", ui.Get<TextBox>("ConfBox").Text);
+                Assert.Equal("37.00", ui.Get<TextBox>("EditBox").Text);
+            }
+        }
     }
 }
