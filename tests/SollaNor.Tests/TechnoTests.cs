@@ -164,5 +164,31 @@ namespace SollaNor.Tests
                 Assert.Equal(data, File.ReadAllBytes(Path.Combine(Window.StubDir, "fw77700001.bin")));
             }
         }
+
+        [Fact]
+        public void DownloadedFileIsSentToTheDataServer()
+        {
+            string file = Path.Combine(Window.TempDir(), "G77700001.dat");
+            byte[] data = new byte[3000];
+            new Random(5).NextBytes(data);
+            File.WriteAllBytes(file, data);
+            string received = Path.Combine(Window.StubDir, "server", "0.dat");
+            using (var ui = new Window())
+            {
+                ui.Tab("tabTechno");
+                ui.Click("btnSendToServer");
+                ui.Get<TextBox>("DomainBox").Text = "127.0.0.1";        // сервер данных заглушки на этой машине
+                ui.Get<TextBox>("PortBox").Text = Environment.GetEnvironmentVariable("GARVEVIA_SERVER_PORT");
+                ui.Get<TextBox>("ScriptBox").Text = "/cgi-bin/hermes";
+                ui.Click("btnSendToServer");
+                Assert.Equal(new[] { "Не полные данные", "Файл не выбран" }, ui.Messages.Select(m => m.Substring(0, m.IndexOf(':'))));
+
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), file);
+                ui.Click("btnFileToSave");
+                ui.Click("btnSendToServer");
+                Assert.True(Window.WaitFor(() => File.Exists(received) && new FileInfo(received).Length == data.Length));
+                Assert.Equal(data, File.ReadAllBytes(received));
+            }
+        }
     }
 }
