@@ -36,18 +36,9 @@ namespace SollaNor
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct AckHead           // заголовок ответа, устроен как заголовок команды
+    public struct AckHead           // блок 1 ответа
     {
         public LinkHead link;
-        public byte CI_field;
-        public uint IdNum;
-        public ushort Man;
-        public byte Version;
-        public byte Type;
-        public uint reserv;
-        public byte DIFC;
-        public ushort VIFC;
-        public ushort CRC1;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -206,19 +197,19 @@ namespace SollaNor
     }
 
     // ======================= ответы =======================
-    // CRC последнего блока стоит сразу за данными структуры
+    // заголовок ответа устроен как заголовок команды; CRC последнего блока стоит сразу за данными структуры
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct SndAck
     {
-        public AckHead Head;
+        public CmdHead Head;
         public uint Flags;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct MainAck
     {
-        public AckHead Head;
+        public CmdHead Head;
         public ushort Device;
         public ushort Version;
         public ushort SoftID;
@@ -229,7 +220,7 @@ namespace SollaNor
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct AckTime
     {
-        public AckHead Head;
+        public CmdHead Head;
         public ushort year;
         public byte month;
         public byte day;
@@ -241,7 +232,7 @@ namespace SollaNor
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct PostAck
     {
-        public AckHead Head;
+        public CmdHead Head;
         public byte time;
     }
 
@@ -273,7 +264,7 @@ namespace SollaNor
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct AckRF
     {
-        public AckHead Head;
+        public CmdHead Head;
         public uint Carrier;
         public byte Channel;
         public byte PAValue;
@@ -287,7 +278,7 @@ namespace SollaNor
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct EthAck
     {
-        public AckHead Head;
+        public CmdHead Head;
         public uint my_ip;
         public uint ip_gateway;
         public uint ip_subnet;
@@ -299,7 +290,7 @@ namespace SollaNor
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public unsafe struct StringAck
     {
-        public AckHead Head;
+        public CmdHead Head;
         public uint strsize;
         public fixed byte reserv[12];
         public ushort CRC_B2;

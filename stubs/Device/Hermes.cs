@@ -43,7 +43,7 @@ namespace SollaNor.Stubs
 
         public byte[] Command(byte[] f)
         {
-            AckHead ah = Device.Read<AckHead>(f);       // ответ с заголовком команды и адресом концентратора
+            CmdHead ah = Device.Read<CmdHead>(f);       // ответ с заголовком команды и адресом концентратора
             ah.link.C_field = 0;
             ah.link.Man = ah.Man;
             ah.link.IdNum = ah.IdNum = Addr;
