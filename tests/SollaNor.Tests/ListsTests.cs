@@ -139,7 +139,7 @@ namespace SollaNor.Tests
 
                 ui.Tab("tabList");
                 ui.Click("btnClearMain");
-                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), dir + "\\G77700001.grm");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), Window.InDir(dir + "\\G77700001.grm"));
                 ui.Click("btnFromFile");
                 ui.Click("btnReadDevice");
                 Assert.Equal(new[] { "11223344" }, Window.Column(ui.Get<ListView>("DevView"), 2));
