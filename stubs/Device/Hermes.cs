@@ -25,7 +25,6 @@ namespace SollaNor.Stubs
         string domain = ";", script = ";";
         byte post = 7;
         ushort period = 1, gsm, rflen = 64, omode;
-        uint coef;
         CmdEth eth;
         bool journalCleared;
         MemoryStream firmware;
@@ -77,7 +76,6 @@ namespace SollaNor.Stubs
                 case UdCmd.UD_WPOST: post = (byte)one.val; return Snd(0);
                 case UdCmd.UD_RRFP:
                     return Ack(new AckRF { Carrier = 1093493, Channel = 0, PAValue = 0xC0, RXAtten = 0, DVGA = 1, Amplitude = 3, Thresold = -2, LNA = 0 });
-                case UdCmd.UD_WRCFR: coef = Device.Read<CmdVal>(f).RecInfo; return Snd(0);
                 case UdCmd.UD_RMLIST: return List(main, one.val);
                 case UdCmd.UD_WMLIST: return Snd(Add(main, new TempDev { Device = dev.Defin }));
                 case UdCmd.UD_DMLIST: return Snd(Delete(main, one.val));
@@ -107,6 +105,7 @@ namespace SollaNor.Stubs
                     return Ack(new EthAck { my_ip = eth.my_ip, ip_gateway = eth.ip_gateway, ip_subnet = eth.ip_subnet, ip_dns = eth.ip_dns, ip_server = eth.ip_server });
                 case UdCmd.UD_WETH: eth = Device.Read<CmdEth>(f); return Snd(0);
                 case UdCmd.UD_TVAL: return JournalRecord(Device.Read<CmdVal>(f).RecInfo);
+                case UdCmd.UD_WRCFR:
                 case UdCmd.UD_TRANS:
                 case UdCmd.UD_REQ:
                 case UdCmd.UD_BROAD:
