@@ -752,7 +752,7 @@ namespace SollaNor
                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            string FileName = String.Format("{0}\\G{1}.txt", PathBox.Text, ConfBox.Text);
+            string FileName = Path.Combine(PathBox.Text, String.Format("G{0}.txt", ConfBox.Text));
             string[] outNames = CommentBox.Lines;
             if (File.Exists(FileName))
             {

@@ -133,13 +133,13 @@ namespace SollaNor.Tests
                 ui.Get<TextBox>("CommentBox").Lines = new[] { "Дом 5", "подъезд 2" };
                 ui.Click("btnSaveList");
                 ui.Click("btnSaveTemp");
-                Assert.Equal(new[] { "// Дом 5", "// подъезд 2", "", "WM;11223344;1;ABC" }, File.ReadAllLines(dir + "\\G77700001.grm"));
+                Assert.Equal(new[] { "// Дом 5", "// подъезд 2", "", "WM;11223344;1;ABC" }, File.ReadAllLines(Path.Combine(dir, "G77700001.grm")));
                 Assert.Equal(new[] { "// Дом 5", "// подъезд 2", "", "EM;22334455;2;SET;-53", "HM;31415926;1;BTR;-56", "WM;12345678;1;ABC;-50" },
-                    File.ReadAllLines(dir + "\\T77700001.grm"));
+                    File.ReadAllLines(Path.Combine(dir, "T77700001.grm")));
 
                 ui.Tab("tabList");
                 ui.Click("btnClearMain");
-                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), Window.InDir(dir + "\\G77700001.grm"));
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), Path.Combine(dir, "G77700001.grm"));
                 ui.Click("btnFromFile");
                 ui.Click("btnReadDevice");
                 Assert.Equal(new[] { "11223344" }, Window.Column(ui.Get<ListView>("DevView"), 2));
@@ -196,9 +196,17 @@ namespace SollaNor.Tests
                 ui.Get<TextBox>("PathBox").Text = dir;
                 ui.Tab("tabTechno");
                 ui.Click("btnSaveItf");
-                Assert.Equal("EM Меркурий 200;123;1;ABC;CAN;5;9600", File.ReadAllLines(dir + "\\I77700001.grm").Last());
+                string saved = Path.Combine(dir, "I77700001.grm");
+                Assert.Equal("EM Меркурий 200;123;1;ABC;CAN;5;9600", File.ReadAllLines(saved, System.Text.Encoding.GetEncoding(1251)).Last());
 
                 ui.Tab("tabItf");
+                ui.Click("btnItfListClear");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), saved);
+                ui.Click("btnAddItfFromFile");
+                Assert.Empty(ui.Messages);
+                Assert.Equal(new[] { "EM Меркурий 200", "00000123", "1", "ABC", "CAN", "5", "9600" },
+                    itf.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text));
+
                 ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), file);
                 ui.Click("btnAddItfFromFile");
                 Assert.Contains(ui.Statuses, s => s.Contains("Прибор с номером \"00000123\" есть в списке"));

@@ -107,7 +107,7 @@ namespace SollaNor.Tests
                 string dir = Window.TempDir();
                 ui.Get<TextBox>("PathBox").Text = dir;
                 Window.Invoke(ui.Get<Button>("btnSaveView"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-                Assert.Equal(view.Text, File.ReadAllText(dir + "\\G77700001.txt"));
+                Assert.Equal(view.Text, File.ReadAllText(Path.Combine(dir, "G77700001.txt")));
 
                 ui.Click("btnClearView");
                 Assert.Equal("", view.Text);

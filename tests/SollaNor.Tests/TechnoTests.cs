@@ -16,7 +16,7 @@ namespace SollaNor.Tests
             ui.Get<TextBox>("PathBox").Text = dir;
             ui.Tab("tabTechno");
             ui.Click("btnDownLoad");
-            return dir + "\\" + name;
+            return Path.Combine(dir, name);
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace SollaNor.Tests
                 Assert.Equal(3 * 24, new FileInfo(dat).Length);
 
                 ui.Tab("tabRadio");
-                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), Window.InDir(dat));
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), dat);
                 ui.Click("btnParseData");
                 string view = ui.Form.RfView.Text;
                 Assert.Contains(String.Format("Date and Time: {0:dd/MM/yyy  HH:mm:ss}", DateTime.Today), view);
@@ -93,7 +93,7 @@ namespace SollaNor.Tests
                 ui.Click("btnWriteMode");
                 Assert.Equal(3 * 20, new FileInfo(rss).Length);
                 ui.Tab("tabRadio");
-                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), Window.InDir(rss));
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), rss);
                 ui.Click("btnParseRSSI");
                 Assert.Contains("ID: 12345678\r\nУровень: -50", ui.Form.RfView.Text);
                 Assert.Contains("ID: 31415926\r\nУровень: -56", ui.Form.RfView.Text);

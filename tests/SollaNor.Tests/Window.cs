@@ -183,15 +183,6 @@ namespace SollaNor.Tests
             return true;
         }
 
-        // файл, записанный программой по пути "<папка>\<имя>" (в Linux - имя рядом с папкой), копией в самой папке:
-        // такое имя окно выбора файла Mono дополняет по одноименной папке
-        public static string InDir(string file)
-        {
-            string copy = file.Replace('\\', '/');
-            File.Copy(file, copy, true);
-            return copy;
-        }
-
         public static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "garvevia-" + Guid.NewGuid().ToString("N"));

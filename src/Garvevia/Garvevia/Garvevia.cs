@@ -110,7 +110,7 @@ namespace SollaNor
                 return;
             }
 
-            string fname = string.Format("{0}\\G{1}.grm", PathBox.Text, ConfBox.Text);
+            string fname = Path.Combine(PathBox.Text, string.Format("G{0}.grm", ConfBox.Text));
 
             string[] linesComment = CommentBox.Lines;
             int numLines = linesComment.Count();
@@ -177,7 +177,7 @@ namespace SollaNor
                 return;
             }
 
-            string fname = string.Format("{0}\\T{1}.grm", PathBox.Text, ConfBox.Text);
+            string fname = Path.Combine(PathBox.Text, string.Format("T{0}.grm", ConfBox.Text));
 
             string[] linesComment = CommentBox.Lines;
             int numLines = linesComment.Count();
@@ -246,7 +246,7 @@ namespace SollaNor
                 return;
             }
 
-            string fname = string.Format("{0}\\I{1}.grm", PathBox.Text, ConfBox.Text);
+            string fname = Path.Combine(PathBox.Text, string.Format("I{0}.grm", ConfBox.Text));
             string[] linesComment = CommentBox.Lines;
             int numLines = linesComment.Count();
             string linefstr = "";
@@ -269,13 +269,13 @@ namespace SollaNor
                 for (int i = 0; i < numLines; i++)
                 { // Дополнительные строчки в виде комментариев
                     linefstr = string.Format("// {0}\r\n", linesComment[i]);
-                    ar = System.Text.Encoding.Default.GetBytes(linefstr);
+                    ar = System.Text.Encoding.GetEncoding(1251).GetBytes(linefstr);
                     fs.Write(ar, 0, ar.Length);
                 }
                 if (numLines != 0)
                 { // Добавим разделитель
                     linefstr = string.Format("\r\n");
-                    ar = System.Text.Encoding.Default.GetBytes(linefstr);
+                    ar = System.Text.Encoding.GetEncoding(1251).GetBytes(linefstr);
                     fs.Write(ar, 0, ar.Length); // Запись; 
                 }
                 for (int i = 0; i < ItfView.Items.Count; i++)
@@ -290,7 +290,7 @@ namespace SollaNor
                     devSpeed = lvi.SubItems[7].Text;
                     linefstr = string.Format("{0};{1};{2};{3};{4};{5};{6}\r\n",
                                         devType, devNum, devVers, devMan, devItf, devAddr, devSpeed);
-                    ar = System.Text.Encoding.Default.GetBytes(linefstr);
+                    ar = System.Text.Encoding.GetEncoding(1251).GetBytes(linefstr);
                     fs.Write(ar, 0, ar.Length); // Запись; 
                 }
             }
@@ -466,11 +466,11 @@ namespace SollaNor
             }
             FileMode fm;
             string ext = rbtListen.Checked ? "rss" : "dat";
-            string fname = string.Format("{0}\\G{1}.{2}", PathBox.Text, ConfBox.Text, ext);
+            string fname = Path.Combine(PathBox.Text, string.Format("G{0}.{1}", ConfBox.Text, ext));
             for (int i = 0; i < 30; i++)
             {
                 if (!File.Exists(fname)) break;
-                fname = string.Format("{0}\\G{1}_{2}.{3}", PathBox.Text, ConfBox.Text, i, ext);
+                fname = Path.Combine(PathBox.Text, string.Format("G{0}_{1}.{2}", ConfBox.Text, i, ext));
             }
             fm = FileMode.Create;
             FileStream fs = File.Open(fname, fm);
