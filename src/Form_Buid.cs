@@ -336,7 +336,6 @@ namespace SollaNor
                 return;
             }
 
-            ComPort.PortName = SerialBox.SelectedItem.ToString();
             
             ComPort.BaudRate = 57600;
             ComPort.DataBits = 8;
@@ -354,6 +353,7 @@ namespace SollaNor
             bool er = false;
             try
             {
+                ComPort.PortName = (string)SerialBox.SelectedItem;  // нет портов в списке - ArgumentNullException
                 ComPort.Open();
             }
             catch (UnauthorizedAccessException) { er = true; }

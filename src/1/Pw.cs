@@ -844,8 +844,8 @@ namespace SollaNor
 			// Ждем ответа
 			bWaitAnswer = true;
 			WaitNKE.Reset();
-			bWaitAnswer = false;
 			bRc = WaitNKE.WaitOne(2000);
+			bWaitAnswer = false;
 
 			if (bRc)
 				bRc = ParsePacket();

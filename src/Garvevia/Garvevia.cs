@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Media;
+using System.Globalization;
 
 namespace SollaNor
 {
@@ -42,7 +43,7 @@ namespace SollaNor
                 if ((dif[dif.Count - 1] == 64) || (dif[dif.Count - 1] == 80) || (dif[dif.Count - 1] == 96))//тарифы от 1 до 3
                 {
                     value.prefixNum = 2;
-                    value.postfixNum = ((dif[dif.Count - 1] & (~0x40)) >> 4) - 3;//номер тарифа
+                    value.postfixNum = ((dif[dif.Count - 1] & (~0x40)) >> 4) + 1;//номер тарифа
                     return true;
                 }
             }
@@ -478,7 +479,7 @@ namespace SollaNor
                 return 0;
 
             Boolean bFl = false;
-            ValueStruct val;
+            ValueStruct val = new ValueStruct();
             for (int i2 = 0; i2 != cnt; ++i2)
             {
                 val = vecVal[i2];
@@ -505,7 +506,7 @@ namespace SollaNor
                 {
                     if (edId == 0)
                         edId = val.edId;
-                    if (edId != 0 && !calcValueToEdId(edId, val))
+                    if (edId != 0 && !calcValueToEdId(edId, ref val))
                         return 181;
                     //calc max
                     var precise = getMaxPrecise(val.val, val.val);
@@ -516,7 +517,7 @@ namespace SollaNor
                     double curVal;
                     try
                     {
-                        curVal = Convert.ToDouble(val.val); // to get exact like "0.33"
+                        curVal = Convert.ToDouble(val.val, CultureInfo.InvariantCulture); // to get exact like "0.33"
                     }
                     catch (Exception)
                     {
@@ -526,22 +527,23 @@ namespace SollaNor
                 }
             } // for
 
-            val.val = valueSumm.ToString();
+            val.val = valueSumm.ToString(CultureInfo.InvariantCulture);
             val.edId = edId;
             val.postfixNum = 0;
             val.prefixNum = 0;
             val.titleId = 2;
+            vecVal.Add(val);
 
             return 0;
         }
 
-        private bool calcValueToEdId(ushort edId, ValueStruct val)
+        private bool calcValueToEdId(ushort edId, ref ValueStruct val)
         {
             double curVal;
             Boolean bChange, Return;
             try
             {
-                curVal = Convert.ToDouble(val.val);
+                curVal = Convert.ToDouble(val.val, CultureInfo.InvariantCulture);
 
             }
             catch (Exception Ex)
@@ -788,19 +790,19 @@ namespace SollaNor
                             bChange = true;
                             break;
                         case 7:
-                            curVal = curVal * 1.163;
+                            curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
                         case 8:
-                            curVal = curVal * 1.163 * 1000;
+                            curVal = curVal * 1.163;
                             bChange = true;
                             break;
                         case 23:
-                            curVal = curVal * 1.163 * 1000 * 1000;
+                            curVal = curVal * 1.163 * 1000;
                             bChange = true;
                             break;
                         case 9:
-                            curVal = curVal * 1.163 * 1000 * 1000 * 1000;
+                            curVal = curVal * 1.163 * 1000 * 1000;
                             bChange = true;
                             break;
                         default:
@@ -839,19 +841,19 @@ namespace SollaNor
                             bChange = true;
                             break;
                         case 7:
-                            curVal = curVal * 1.163 / 1000;
+                            curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
                         case 8:
-                            curVal = curVal * 1.163;
+                            curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
                         case 23:
-                            curVal = curVal * 1.163 * 1000;
+                            curVal = curVal * 1.163;
                             bChange = true;
                             break;
                         case 9:
-                            curVal = curVal * 1.163 * 1000 * 1000;
+                            curVal = curVal * 1.163 * 1000;
                             bChange = true;
                             break;
                         default:
@@ -890,19 +892,19 @@ namespace SollaNor
                             bChange = true;
                             break;
                         case 7:
-                            curVal = curVal * 1.163 / 1e6;
+                            curVal = curVal * 1.163 / 1e9;
                             bChange = true;
                             break;
                         case 8:
-                            curVal = curVal * 1.163 / 1000;
+                            curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
                         case 23:
-                            curVal = curVal * 1.163;
+                            curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
                         case 9:
-                            curVal = curVal * 1.163 * 1000;
+                            curVal = curVal * 1.163;
                             bChange = true;
                             break;
                         default:
@@ -941,19 +943,19 @@ namespace SollaNor
                             bChange = true;
                             break;
                         case 7:
-                            curVal = curVal * 1.163 / 1e9;
+                            curVal = curVal * 1.163 / 1e12;
                             bChange = true;
                             break;
                         case 8:
-                            curVal = curVal * 1.163 / 1e6;
+                            curVal = curVal * 1.163 / 1e9;
                             bChange = true;
                             break;
                         case 23:
-                            curVal = curVal * 1.163 / 1000;
+                            curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
                         case 9:
-                            curVal = curVal * 1.163;
+                            curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
                         default:
@@ -1183,7 +1185,7 @@ namespace SollaNor
             }
             if (bChange)
             {
-                val.val = curVal.ToString();
+                val.val = curVal.ToString(CultureInfo.InvariantCulture);
                 val.edId = edId;
             }
             return true;
@@ -1273,7 +1275,7 @@ namespace SollaNor
                     type = 25;
                     break;
                 case "MUC":
-                    type = 54;
+                    type = 49;
                     break;
                 case "IC":
                     type = 55;

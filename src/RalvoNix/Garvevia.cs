@@ -115,7 +115,7 @@ namespace SollaNor
                 }
                 else
                 {
-                    this.TempView.Items[selectedIndex].Selected = false;
+                    for (int i = selectedIndex; i < this.TempView.Items.Count; i++) this.TempView.Items[i].Selected = false;   // не отправленные остаются
                     this.TslResult.Text = this.WaitErr;
                     break;
                 }
@@ -345,7 +345,7 @@ namespace SollaNor
                 }
                 else
                 {
-                    this.DevView.Items[selectedIndex].Selected = false;
+                    for (int i = selectedIndex; i < this.DevView.Items.Count; i++) this.DevView.Items[i].Selected = false;   // не отправленные остаются
                     this.TslResult.Text = this.WaitErr;
                     break;
                 }
@@ -474,6 +474,7 @@ namespace SollaNor
             {
                 cmd.val = (ushort) (cmd.val | 0x80);
             }
+            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 6);
             this.WaitNKE.Reset();
             this.Serialize<CmdOne>(cmd);
             this.RF_Buff = this.Serialize<CmdOne>(cmd);
@@ -920,7 +921,7 @@ namespace SollaNor
                 }
                 else
                 {
-                    this.ItfView.Items[selectedIndex].Selected = false;
+                    for (int i = selectedIndex; i < this.ItfView.Items.Count; i++) this.ItfView.Items[i].Selected = false;   // не отправленные остаются
                     this.TslResult.Text = this.WaitErr;
                     break;
                 }

@@ -639,13 +639,13 @@ namespace SollaNor
             while (index < num)
             {
                 if (!DatBufHas(index, 2)) break;
-                dif = DatBuf[index];
+                dif = DatBuf[index++];
 
-                ushort vif = (ushort)DatBuf[index + 1];
+                ushort vif = (ushort)DatBuf[index++];
                 if ((vif & 0x80) != 0)
                 {
-                    if (!DatBufHas(index, 3)) break;
-                    fullvif = (ushort)((vif << 8) | DatBuf[index + 2]);
+                    if (!DatBufHas(index, 1)) break;
+                    fullvif = (ushort)((vif << 8) | DatBuf[index++]);
                 }
                 else
                 {

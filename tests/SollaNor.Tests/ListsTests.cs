@@ -22,6 +22,16 @@ namespace SollaNor.Tests
             ui.Click("btnAddDevice");
         }
 
+        // действие, пока Гермес не отвечает (адрес, которого нет)
+        static void NotAnswering(Window ui, System.Action action)
+        {
+            TextBox address = ui.Get<TextBox>("ConfBox");
+            string was = address.Text;
+            address.Text = "77700009";
+            action();
+            address.Text = was;
+        }
+
         [Fact]
         public void HeardDevicesAreReadDeletedMovedToMainAndCleared()
         {
@@ -35,6 +45,9 @@ namespace SollaNor.Tests
                 ui.Click("btnTempRead");
                 Assert.Equal(new[] { "22334455", "31415926", "12345678" }, Window.Column(temp, 1));
                 Assert.Equal(new[] { "-53", "-56", "-50" }, Window.Column(temp, 4));
+
+                NotAnswering(ui, () => { Window.Select(temp, "22334455", "12345678"); ui.Click("btnAddToMain"); });
+                Assert.Equal(3, temp.Items.Count);                        // Гермес не ответил - строки остаются
 
                 Window.Select(temp, "12345678");
                 ui.Click("btnTempDelete");
@@ -95,6 +108,8 @@ namespace SollaNor.Tests
                 Window.Invoke(main, "OnColumnClick", new ColumnClickEventArgs(1));
                 Assert.Equal(new[] { "WM", "GM", "EM" }, Window.Column(main, 1));
 
+                NotAnswering(ui, () => { Window.Select(main, "11223344", "55667788"); ui.Click("btnMainDelete"); });
+                Assert.Equal(3, main.Items.Count);
                 Window.Select(main, "55667788");
                 ui.Click("btnMainDelete");
                 ui.Click("btnReadDevice");
@@ -213,6 +228,8 @@ namespace SollaNor.Tests
                 Assert.Equal(new[] { "00000123", "00000456" }, Window.Column(itf, 2));
                 Assert.Equal(new[] { "CAN", "RS485" }, Window.Column(itf, 5));
 
+                NotAnswering(ui, () => { Window.Select(itf, "00000123", "00000456"); ui.Click("btnItfListDelete"); });
+                Assert.Equal(2, itf.Items.Count);
                 Window.Select(itf, "00000123");
                 ui.Click("btnItfListDelete");
                 ui.Click("btnItfListRead");

@@ -25,6 +25,11 @@ namespace SollaNor.Tests
                 ui.Click("btnOpen");
                 Assert.Equal(Color.Red, ui.Get<ToolStripStatusLabel>("strOpen").BackColor);
                 Assert.Equal("Откройте COM-порт", ui.Get<ToolStripStatusLabel>("Tsl1").Text);
+
+                ui.Get<ComboBox>("SerialBox").Items.Clear();               // ни одного доступного порта
+                ui.Click("btnOpen");
+                Assert.Contains(ui.Messages, m => m.StartsWith("COM порт недоступен"));
+                Assert.Equal(Color.Red, ui.Get<ToolStripStatusLabel>("strOpen").BackColor);
             }
         }
 

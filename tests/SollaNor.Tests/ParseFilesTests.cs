@@ -14,10 +14,15 @@ namespace SollaNor.Tests
             string dat = Path.Combine(dir, "G77700001.dat");
             using (var w = new BinaryWriter(File.Create(dat)))
             {
-                w.Write((ushort)20);                                            // длина записи
+                w.Write((ushort)50);                                            // длина записи
                 w.Write((ushort)0x0443); w.Write(0x12345678u); w.Write((byte)1); w.Write((byte)7);  // ABC, ID, версия, вода
                 w.Write(new byte[] { 0x04, 0x6D, 0x1E, 0x2A, 0x0F, 0x3C });     // 15.12.2024 10:30, тип F
                 w.Write(new byte[] { 0x04, 0x13, 0x39, 0x30, 0x00, 0x00 });     // 12345 л
+                w.Write(new byte[] { 0x01, 0x13, 0x2A });                       // 42 л, 8 бит
+                w.Write(new byte[] { 0x0C, 0x13, 0x78, 0x56, 0x34, 0x12 });     // 12345678 л, BCD
+                w.Write(new byte[] { 0x06, 0x13, 0x40, 0x42, 0x0F, 0, 0, 0 });  // 1000000 л, 48 бит
+                w.Write(new byte[] { 0x84, 0x40, 0x13, 0x57, 0x04, 0, 0 });     // 1111 л, тариф 1
+                w.Write(new byte[] { 0x05, 0x13 }); w.Write(12.5f);             // 12,5 л, float
                 w.Write((ushort)0);
             }
             string rss = Path.Combine(dir, "G77700001.rss");
@@ -39,6 +44,11 @@ namespace SollaNor.Tests
                 Assert.Contains("Тип: 07 (Вода (счетчик)), Производитель: ABC,  Версия: = 01, ID: 12345678", view);
                 Assert.Contains("Date and Time: 15.12.2024  10:30:00", view);
                 Assert.Contains("Объем воды: 12.345 м.куб", view);
+                Assert.Contains("Объем воды: 0.042 м.куб", view);
+                Assert.Contains("Объем воды: 12345.678 м.куб", view);
+                Assert.Contains("Объем воды: 1000.000 м.куб", view);
+                Assert.Contains("Объем воды( 1 ): 1.111 м.куб", view);
+                Assert.Contains("Объем воды: 0.0125 м.куб", view);
                 Assert.Contains("15.12.2024  10:30:05", view);
                 Assert.Contains("Тип: 16 (Холодная вода (счетчик)), Производитель: ABC,  Версия: = 02, ID: 87654321", view);
                 Assert.Contains("Уровень: -70", view);

@@ -233,7 +233,7 @@ namespace SollaNor
                         x = 32;
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 4);
                         FloatValue = BitConverter.ToSingle(MsgBuf, indx);
-                        str = FloatValue.ToString();
+                        str = FloatValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         logStr += string.Format("0x{0:X2}{1:X2}{2:X2}{3:X2}\r\n", MsgBuf[indx+3], MsgBuf[indx+2], MsgBuf[indx+1], MsgBuf[indx]);
                         Val.size = 32;
                         Val.result = ResValue;
@@ -246,8 +246,9 @@ namespace SollaNor
                             return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
                         }
                         x = 48;
-                        str = ResValue.ToString();
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 6);
+                        str = ResValue.ToString();
+                        Val.size = 48;
                         Val.result = ResValue;
                         logStr += string.Format("0x{0:x12}\r\n", (uint)ResValue);
                         indx += 6;
@@ -275,6 +276,7 @@ namespace SollaNor
                         x = 8;
                         Val.size = 8;
                         Val.result = MsgBuf[indx];
+                        str = Val.result.ToString();
                         indx++;
                         break;
 
@@ -285,6 +287,7 @@ namespace SollaNor
                         }
                         x = 16;
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 2);
+                        str = String.Format("{0:X}", ResValue);     // BCD
                         Val.size = 16;
                         Val.result = ResValue;
                         indx += 2;
@@ -297,6 +300,7 @@ namespace SollaNor
                         }
                         x = 24;
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 3);
+                        str = String.Format("{0:X}", ResValue);     // BCD
                         Val.size = 24;
                         Val.result = ResValue;
                         indx += 3;
@@ -309,6 +313,7 @@ namespace SollaNor
                         }
                         x = 32;
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 4);
+                        str = String.Format("{0:X}", ResValue);     // BCD
                         Val.size = 32;
                         Val.result = ResValue;
                         indx += 4;
@@ -321,6 +326,7 @@ namespace SollaNor
                         }
                         x = 48;
                         ResValue = GetLongFromByte(ref MsgBuf, indx, indx + 6);
+                        str = String.Format("{0:X}", ResValue);     // BCD
                         Val.size = 48;
                         Val.result = ResValue;
                         indx += 6;
@@ -841,7 +847,7 @@ namespace SollaNor
                                     case 0x17:
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
-                                        Val.val = String.Format("{0}", (sbyte)MsgBuf[indx]);
+                                        Val.val = String.Format("{0}", (sbyte)MsgBuf[indx - 1]);
                                         Val.edId = 41;
                                         Val.titleId = (ushort)eCaptionIndex.RF_LEVEL;
 
