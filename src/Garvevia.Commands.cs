@@ -9,8 +9,8 @@ namespace SollaNor
         private unsafe bool SendStartLoad()
         {
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
-            cmd.Cmd = 4097;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Cmd = (ushort)UdCmd.UD_PLSTART;
             sendCmd = UdCmd.UD_PLSTART;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -42,8 +42,8 @@ namespace SollaNor
         private unsafe void ReadEth()
         {
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
-            cmd.Cmd = 8193;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Cmd = (ushort)UdCmd.UD_RETH;
             sendCmd = UdCmd.UD_RETH;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -105,8 +105,8 @@ namespace SollaNor
             }
 
             CmdEth cmd = default(CmdEth);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdEth) - 9);
-            cmd.Cmd = 8194;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdEth) - 9);
+            cmd.Cmd = (ushort)UdCmd.UD_WETH;
             sendCmd = UdCmd.UD_WETH;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -142,8 +142,8 @@ namespace SollaNor
         private unsafe void ReadMode()
         {
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
-            cmd.Cmd = 15;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Cmd = (ushort)UdCmd.UD_ROMODE;
             sendCmd = UdCmd.UD_ROMODE;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -178,8 +178,8 @@ namespace SollaNor
         private unsafe void WriteMode()
         {
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
-            cmd.Cmd = 143;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Cmd = (ushort)UdCmd.UD_WOMODE;
             sendCmd = UdCmd.UD_WOMODE;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -207,7 +207,7 @@ namespace SollaNor
         {
             Cursor.Current = Cursors.WaitCursor;
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
             cmd.Cmd = (ushort)tcmd;
             sendCmd = tcmd;
             cmd.DIFS = DIF_VAR;
@@ -266,8 +266,8 @@ namespace SollaNor
         private unsafe void SetFrCoeff(int coef)
         {
             CmdVal cmd = default(CmdVal);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdVal) - 7);
-            cmd.Cmd = 199;
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdVal) - 7);
+            cmd.Cmd = (ushort)UdCmd.UD_WRCFR;
             sendCmd = UdCmd.UD_WRCFR;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
@@ -291,9 +291,9 @@ namespace SollaNor
         private unsafe void SetProtect(bool bSet)
         {
             CmdOne cmd = default(CmdOne);
-            cmd.Head = (CmdHead)SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
-            cmd.Cmd = (ushort)(bSet ? 61449 : 61450);
-            sendCmd = (UdCmd)(bSet ? 61449 : 61450);
+            cmd.Head = SetCommonField(default(CmdHead), sizeof(CmdOne) - 7);
+            cmd.Cmd = (ushort)(bSet ? UdCmd.UD_SPROT : UdCmd.UD_RPROT);
+            sendCmd = bSet ? UdCmd.UD_SPROT : UdCmd.UD_RPROT;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 124;
             cmd.CRC_B2 = WMB_CRC((byte*)(&cmd.Cmd), 6);

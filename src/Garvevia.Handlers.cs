@@ -929,7 +929,7 @@ namespace SollaNor
             TslResult.Text = "";
             TslResult.Invalidate();
             CmdMsg msg = new CmdMsg();            // определим командное сообщение
-            msg.Head = (CmdHead)SetCommonField(msg.Head, sizeof(CmdMsg) - 7);  // установим размер пакета
+            msg.Head = SetCommonField(msg.Head, sizeof(CmdMsg) - 7);  // установим размер пакета
             msg.Cmd = (ushort)command;
             sendCmd = command;
             msg.CRC_B2 = WMB_CRC((byte*)&msg.Cmd, 2);                // вычислим и запишем CRC

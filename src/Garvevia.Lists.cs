@@ -28,7 +28,7 @@ namespace SollaNor
                 {
                     this.TslResult.Text = "";
                     cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                    cmd.Cmd = 0x9;
+                    cmd.Cmd = (ushort) UdCmd.UD_RTLIST;
                     this.sendCmd = UdCmd.UD_RTLIST;
                     cmd.DIFS = DIF_VAR;
                     cmd.VIFS = 0x7c;
@@ -89,7 +89,7 @@ namespace SollaNor
             {
                 this.TslResult.Text = "";
                 cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                cmd.Cmd = 0xa9;
+                cmd.Cmd = (ushort) UdCmd.UD_DTLIST;
                 this.sendCmd = UdCmd.UD_DTLIST;
                 cmd.DIFS = DIF_VAR;
                 cmd.VIFS = 0x7c;
@@ -161,7 +161,7 @@ namespace SollaNor
                 {
                     this.TslResult.Text = "";
                     cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                    cmd.Cmd = 8;
+                    cmd.Cmd = (ushort) UdCmd.UD_RMLIST;
                     this.sendCmd = UdCmd.UD_RMLIST;
                     cmd.DIFS = DIF_VAR;
                     cmd.VIFS = 0x7c;
@@ -222,7 +222,7 @@ namespace SollaNor
                 {
                     cmd.Head = this.SetCommonField(pHead, sizeof(CmdDevice) - 7);
                     cmd.DevFlag = 0x80;
-                    cmd.Cmd = 0x88;
+                    cmd.Cmd = (ushort) UdCmd.UD_WMLIST;
                     this.sendCmd = UdCmd.UD_WMLIST;
                     cmd.DIFS = DIF_VAR;
                     cmd.VIFS = 0x7c;
@@ -269,7 +269,7 @@ namespace SollaNor
             CmdDevice cmd;
             cmd = new CmdDevice();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdDevice) - 7);
-            cmd.Cmd = 0x88;
+            cmd.Cmd = (ushort) UdCmd.UD_WMLIST;
             this.sendCmd = UdCmd.UD_WMLIST;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -308,7 +308,7 @@ namespace SollaNor
             {
                 this.TslResult.Text = "";
                 cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                cmd.Cmd = 0xa8;
+                cmd.Cmd = (ushort) UdCmd.UD_DMLIST;
                 this.sendCmd = UdCmd.UD_DMLIST;
                 cmd.DIFS = DIF_VAR;
                 cmd.VIFS = 0x7c;
@@ -423,7 +423,7 @@ namespace SollaNor
             CmdDevice cmd;
             cmd = new CmdDevice();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdDevice) - 7);
-            cmd.Cmd = 0x81;
+            cmd.Cmd = (ushort) UdCmd.UD_WID;
             this.sendCmd = UdCmd.UD_WID;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -465,7 +465,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = 0x8a;
+            cmd.Cmd = (ushort) UdCmd.UD_WPERIOD;
             this.sendCmd = UdCmd.UD_WPERIOD;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -476,7 +476,6 @@ namespace SollaNor
             }
             cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 6);
             this.WaitNKE.Reset();
-            this.Serialize<CmdOne>(cmd);
             this.RF_Buff = this.Serialize<CmdOne>(cmd);
             this.SetPacketCRC();
             this.ComPort.DiscardOutBuffer();
@@ -505,7 +504,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = DIF_BCD_4;
+            cmd.Cmd = (ushort) UdCmd.UD_RPERIOD;
             this.sendCmd = UdCmd.UD_RPERIOD;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -542,7 +541,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = 0x8b;
+            cmd.Cmd = (ushort) UdCmd.UD_WGSM;
             this.sendCmd = UdCmd.UD_WGSM;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -587,7 +586,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = DIF_BCD_6;
+            cmd.Cmd = (ushort) UdCmd.UD_RGSM;
             this.sendCmd = UdCmd.UD_RGSM;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -634,7 +633,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = DIF_BCD_8;
+            cmd.Cmd = (ushort) UdCmd.UD_CJOURNAL;
             this.sendCmd = UdCmd.UD_CJOURNAL;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -694,7 +693,7 @@ namespace SollaNor
             do
             {
                 cmd.Head = this.SetCommonField(pHead, sizeof(CmdVal) - 7);
-                cmd.Cmd = 0xf02;
+                cmd.Cmd = (ushort) UdCmd.UD_TVAL;
                 this.sendCmd = UdCmd.UD_TVAL;
                 cmd.DIFS = DIF_VAR;
                 cmd.VIFS = 0x7c;
@@ -772,7 +771,7 @@ namespace SollaNor
             CmdSerial cmd;
             cmd = new CmdSerial();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdSerial) - 9);
-            cmd.Cmd = 0x8d;
+            cmd.Cmd = (ushort) UdCmd.UD_WILIST;
             this.sendCmd = UdCmd.UD_WILIST;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -833,7 +832,7 @@ namespace SollaNor
                 {
                     this.TslResult.Text = "";
                     cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                    cmd.Cmd = DIF_VAR;
+                    cmd.Cmd = (ushort) UdCmd.UD_RILIST;
                     this.sendCmd = UdCmd.UD_RILIST;
                     cmd.DIFS = DIF_VAR;
                     cmd.VIFS = 0x7c;
@@ -892,7 +891,7 @@ namespace SollaNor
             {
                 this.TslResult.Text = "";
                 cmd.Head = this.SetCommonField(pHead, sizeof(CmdOne) - 7);
-                cmd.Cmd = 0xad;
+                cmd.Cmd = (ushort) UdCmd.UD_DILIST;
                 this.sendCmd = UdCmd.UD_DILIST;
                 cmd.DIFS = DIF_VAR;
                 cmd.VIFS = 0x7c;
@@ -970,7 +969,7 @@ namespace SollaNor
             CmdOne cmd;
             cmd = new CmdOne();
             cmd.Head = this.SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
-            cmd.Cmd = 0x8e;
+            cmd.Cmd = (ushort) UdCmd.UD_WRFLEN;
             this.sendCmd = UdCmd.UD_WRFLEN;
             cmd.DIFS = DIF_VAR;
             cmd.VIFS = 0x7c;
@@ -1008,7 +1007,7 @@ namespace SollaNor
             msg.Head = this.SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
             msg.Head.IdNum = uint.MaxValue;
             msg.Head.CRC1 = this.WMB_CRC((byte*) &(msg.Head.CI_field), 0x10);
-            msg.Cmd = 0xffff;
+            msg.Cmd = (ushort) UdCmd.UD_BROAD;
             this.sendCmd = UdCmd.UD_BROAD;
             msg.CRC_B2 = this.WMB_CRC((byte*) &(msg.Cmd), 2);
             this.WaitNKE.Reset();
@@ -1032,7 +1031,7 @@ namespace SollaNor
                     this.ParsePacket();
                 }
                 DateTime current = DateTime.Now;
-                span = (TimeSpan) (current - now);
+                span = current - now;
             }
             this.bWaitAnswer = false;
         }

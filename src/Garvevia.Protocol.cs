@@ -61,7 +61,7 @@ namespace SollaNor
 			int length = resize + 1 + 2 + 2 + num * 2;
 
 			StringCmd sc = new StringCmd();
-			sc.Head = (CmdHead)SetCommonField(new CmdHead(), resize);
+			sc.Head = SetCommonField(new CmdHead(), resize);
 			sc.Cmd = (ushort)cmd;
 			sendCmd = cmd;
 			sc.DIFS = DIF_VAR;
@@ -101,14 +101,7 @@ namespace SollaNor
 				fixed (byte* pSc = RfBuf)
 				{
 					IntPtr ip = (IntPtr)pSc;
-					try
-					{
-						Marshal.StructureToPtr(sc, ip, true);
-					}
-					catch (Exception)
-					{
-						throw;
-					}
+					Marshal.StructureToPtr(sc, ip, true);
 				}
 			}
 			else
@@ -534,7 +527,7 @@ namespace SollaNor
 		{
 			TslResult.Text = "";
 			CmdMsg cmd = new CmdMsg();
-			cmd.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
+			cmd.Head = SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
 			cmd.Cmd = (ushort)UdCmd.UD_RRTC;
 			sendCmd = UdCmd.UD_RRTC;
 			cmd.CRC_B2 = WMB_CRC((byte*)&cmd.Cmd, 2);
@@ -572,7 +565,7 @@ namespace SollaNor
 			TslResult.Text = "";
 			CmdTime Ctime = new CmdTime();
 
-			Ctime.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdTime) - 7);
+			Ctime.Head = SetCommonField(new CmdHead(), sizeof(CmdTime) - 7);
 			Ctime.Cmd = (ushort)UdCmd.UD_WRTC;
 			sendCmd = UdCmd.UD_RRTC;
 
@@ -647,7 +640,7 @@ namespace SollaNor
 			for (int j = 0; j < 4; ++j)
 			{
 				TslResult.Text = "";
-				Cbus.Head = (CmdHead)SetCommonField(hd, sizeof(CmdOne) - 7);
+				Cbus.Head = SetCommonField(hd, sizeof(CmdOne) - 7);
 				Cbus.Cmd = (ushort)UdCmd.UD_RLINK;
 				sendCmd = UdCmd.UD_RLINK;
 				Cbus.DIFS = DIF_VAR;
@@ -696,7 +689,7 @@ namespace SollaNor
 			TslResult.Text = "";
 			CmdDevice CDev = new CmdDevice();
 
-			CDev.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdDevice) - 7);
+			CDev.Head = SetCommonField(new CmdHead(), sizeof(CmdDevice) - 7);
 			CDev.Cmd = (ushort)UdCmd.UD_WLINK;
 			sendCmd = UdCmd.UD_WLINK;
 
@@ -746,7 +739,7 @@ namespace SollaNor
 			{
 				TslResult.Text = "";
 
-				Cbus.Head = (CmdHead)SetCommonField(hd, sizeof(CmdOne) - 7);
+				Cbus.Head = SetCommonField(hd, sizeof(CmdOne) - 7);
 				Cbus.Cmd = (ushort)UdCmd.UD_DLINK;
 				sendCmd = UdCmd.UD_DLINK;
 				Cbus.DIFS = DIF_VAR;
@@ -794,7 +787,7 @@ namespace SollaNor
 			byte st = 0;
 			CmdMsg cmd = new CmdMsg();
 
-			cmd.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
+			cmd.Head = SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
 			cmd.Cmd = (ushort)UdCmd.UD_RDOM;
 			sendCmd = UdCmd.UD_RDOM;
 			cmd.CRC_B2 = WMB_CRC((byte*)&cmd.Cmd, 2);
@@ -918,7 +911,7 @@ namespace SollaNor
 		{
 			TslResult.Text = "";
 			CmdMsg cmd = new CmdMsg();
-			cmd.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
+			cmd.Head = SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
 			cmd.Cmd = (ushort)UdCmd.UD_RPOST;
 			sendCmd = UdCmd.UD_RPOST;
 			cmd.CRC_B2 = WMB_CRC((byte*)&cmd.Cmd, 2);
@@ -955,7 +948,7 @@ namespace SollaNor
 			TslResult.Text = "";
 			CmdOne cmd = new CmdOne();
 
-			cmd.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
+			cmd.Head = SetCommonField(new CmdHead(), sizeof(CmdOne) - 7);
 			cmd.Cmd = (UInt16)UdCmd.UD_WPOST;
 			sendCmd = UdCmd.UD_WPOST;
 

@@ -280,7 +280,7 @@ namespace SollaNor
                         indx++;
                         break;
 
-                    case (int)DIF_BCD_4:
+                    case DIF_BCD_4:
                         if (indx + 1 >= len)
                         {
                             return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
@@ -293,7 +293,7 @@ namespace SollaNor
                         indx += 2;
                         break;
 
-                    case (int)DIF_BCD_6:
+                    case DIF_BCD_6:
                         if (indx + 2 >= len)
                         {
                             return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
@@ -306,7 +306,7 @@ namespace SollaNor
                         indx += 3;
                         break;
 
-                    case (int)DIF_BCD_8:
+                    case DIF_BCD_8:
                         if (indx + 3 >= len)
                         {
                             return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
@@ -319,7 +319,7 @@ namespace SollaNor
                         indx += 4;
                         break;
 
-                    case (int)DIF_BCD_12:
+                    case DIF_BCD_12:
                         if (indx + 5 >= len)
                         {
                             return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
@@ -734,7 +734,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = str;
-                                        Val.edId = (ushort)23;
+                                        Val.edId = 23;
                                         getTarifEnergyRec(dev.Type, ref ListDif, ref Val);
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";

@@ -47,7 +47,7 @@ namespace SollaNor
         {
             CmdOne cd = new CmdOne();
 
-            cd.Head = (CmdHead)SetCommonField(new CmdHead(), sizeof(CmdOne) - 7); // 7 байт сам формат-- за вычетом
+            cd.Head = SetCommonField(new CmdHead(), sizeof(CmdOne) - 7); // 7 байт сам формат-- за вычетом
             // Устанавливаем все байты команды
             cd.Cmd = (ushort)UdCmd.UD_RESET;
             sendCmd = UdCmd.UD_RESET;
@@ -55,7 +55,7 @@ namespace SollaNor
             cd.DIFS = 0;
             cd.VIFS = 0;
             cd.val = 0;
-            cd.CRC_B2 = (ushort)WMB_CRC((byte*)&cd.Cmd, 6); // Расчет контоольной суммы
+            cd.CRC_B2 = WMB_CRC((byte*)&cd.Cmd, 6); // Расчет контоольной суммы
 
             WaitNKE.Reset();
             // В случае RS-Serialize
@@ -621,10 +621,10 @@ namespace SollaNor
                 if (res == DialogResult.Cancel) return;
                 if (res == DialogResult.Ignore) continue;
 
-                byte type = ConvertStringToType((string)split[0]);
-                UInt32 id = TextToBCD((string)split[1]);
+                byte type = ConvertStringToType(split[0]);
+                UInt32 id = TextToBCD(split[1]);
                 byte vers = (byte)Convert.ToInt16(split[2]);
-                UInt16 man = StringToMan((string)split[3]);
+                UInt16 man = StringToMan(split[3]);
 
                 DevDefin dd; // Собираем
                 dd.Man = man;

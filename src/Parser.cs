@@ -63,7 +63,7 @@ namespace SollaNor
                 else parent.PollPort();     // Mono: окна не потокобезопасны, а DataReceived не вызывается
                 if (msgQueue.Count != 0)
                 {
-                    Message = (Byte[])msgQueue.Dequeue();
+                    Message = msgQueue.Dequeue();
                     ParseMessage();
                 }
             }
