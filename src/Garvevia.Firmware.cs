@@ -118,7 +118,7 @@ namespace SollaNor
         private unsafe int CreateStringCmd(string msg, UdCmd cmd)
         {
             int mlen = msg.Length;
-            int count = mlen - DIF_BCD_6;
+            int count = mlen - 11;
             int Parts = 0;
             int last = 0;
             if(count > 0)
@@ -129,7 +129,7 @@ namespace SollaNor
             else 
             {
                 Parts = 1;
-                last = DIF_BCD_6 + count; 
+                last = 11 + count; 
             }
             int rsize;
             if(count > 0)
@@ -169,7 +169,7 @@ namespace SollaNor
             int cr;
             int part;
 
-            for (rslen = 0; rslen < DIF_BCD_6; rslen++)
+            for (rslen = 0; rslen < 11; rslen++)
                 st.str1[rslen] = win1251bytes[rslen];
             
             

@@ -722,7 +722,7 @@ namespace SollaNor
             Record rec = Deserialize<Record>(_message);       // прочитать запись RSSI из файла
             if (rec.GermID == UInt32.MaxValue) return;     // Так раньше обозначался пустой конец файла, теперь записи имеют фиксированный размер.
             if (rec.trs.year > 2050) rec.trs.year = 1970;
-            if (rec.trs.month > DIF_BCD_8) rec.trs.month = 1;
+            if (rec.trs.month > 12) rec.trs.month = 1;
             if (rec.trs.day > 31) rec.trs.day = 1;
             if (rec.trs.hour > 24) rec.trs.hour = 0;
             if (rec.trs.min > 59) rec.trs.min = 0;
@@ -820,7 +820,7 @@ namespace SollaNor
          public UInt16 ManToInt(string man)
           {
               UInt16 wmanuf;
-              wmanuf = (UInt16)((man[0] - 0x40) << DIF_BCD_4);
+              wmanuf = (UInt16)((man[0] - 0x40) << 10);
               wmanuf += (UInt16)((man[1] - 0x40) << 5);
               wmanuf += (UInt16)(man[2] - 0x40);
               return wmanuf;
@@ -867,7 +867,7 @@ namespace SollaNor
          public UInt16 StringToMan(string man)
          {
              UInt16 wmanuf;
-             wmanuf = (UInt16)((man[0] - 0x40) << DIF_BCD_4);
+             wmanuf = (UInt16)((man[0] - 0x40) << 10);
              wmanuf += (UInt16)((man[1] - 0x40) << 5);
              wmanuf += (UInt16)(man[2] - 0x40);
              return wmanuf;
@@ -877,7 +877,7 @@ namespace SollaNor
          {
              char[] man3 = new char[3];
 
-             man3[0] = (char)(((man & 0x7C00) >> DIF_BCD_4) + 0x40);
+             man3[0] = (char)(((man & 0x7C00) >> 10) + 0x40);
              man3[1] = (char)(((man & 0x0300) >> 5) + ((man & 0x00E0) >> 5) + 0x40);
              man3[2] = (char)(((man & 0x001F)) + 0x40);
              return new String(man3);
@@ -919,7 +919,7 @@ namespace SollaNor
         private unsafe void OutCmdMsg(CmdMsg msg)
         {
             byte* p = (byte*)(&msg);
-            p += DIF_BCD_8; 
+            p += 12; 
             for (int i = 0; i < 16; i++)
             {}
         }

@@ -227,7 +227,7 @@ namespace SollaNor
                     cmd.DIFS = DIF_VAR;
                     cmd.VIFS = 0x7c;
                     cmd.Defin = item;
-                    cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), DIF_VAR);
+                    cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 13);
                     this.WaitNKE.Reset();
                     byte[] array = this.Serialize<CmdDevice>(cmd);
                     this.ComPort.DiscardOutBuffer();
@@ -275,7 +275,7 @@ namespace SollaNor
             cmd.VIFS = 0x7c;
             cmd.Defin = dev;
             cmd.DevFlag = flag;
-            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), DIF_VAR);
+            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 13);
             this.WaitNKE.Reset();
             byte[] array = this.Serialize<CmdDevice>(cmd);
             this.ComPort.DiscardOutBuffer();
@@ -431,7 +431,7 @@ namespace SollaNor
             cmd.Defin.Man = (ushort) this.TextToBCD(this.tbEdition.Text);
             cmd.Defin.Type = 0x31;
             cmd.Defin.Version = 1;
-            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), DIF_VAR);
+            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 13);
             this.WaitNKE.Reset();
             byte[] array = this.Serialize<CmdDevice>(cmd);
             this.ComPort.DiscardOutBuffer();
@@ -526,7 +526,7 @@ namespace SollaNor
             {
                 if (this.ParsePacket())
                 {
-                    this.PeriodBox.SelectedIndex = ((int) this.Flags) & DIF_SPECIAL;
+                    this.PeriodBox.SelectedIndex = ((int) this.Flags) & 0x0F;
                     this.chbEvenHour.Checked = (this.Flags & 0x80) != 0;
                 }
             }

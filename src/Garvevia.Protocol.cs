@@ -39,7 +39,7 @@ namespace SollaNor
 		private unsafe bool SendStringCmd(string msg, UdCmd cmd)
 		{
 			int size = msg.Length;
-			int rest = size - DIF_BCD_6;
+			int rest = size - 11;
 			int num = 0, rem = 0;
 
 			if (rest > 0)
@@ -50,7 +50,7 @@ namespace SollaNor
 			else
 			{
 				num = 1;
-				rem = DIF_BCD_6 + rest;
+				rem = 11 + rest;
 			}
 			int resize;
 			if (rest > 0)
@@ -107,7 +107,7 @@ namespace SollaNor
 			else
 			{
 				int i = 0;
-				for (j = 0; j < DIF_BCD_6; ++j)	// заполнили строку заголовка
+				for (j = 0; j < 11; ++j)	// заполнили строку заголовка
 				{
 					*(p + j) = winbyte[j];
 				}
@@ -593,7 +593,7 @@ namespace SollaNor
 				day = 7;
 			Ctime.dayofweek = day;
 			Ctime.report = 0;
-			Ctime.CRC_B2 = WMB_CRC((byte*)&Ctime.Cmd, DIF_VAR);
+			Ctime.CRC_B2 = WMB_CRC((byte*)&Ctime.Cmd, 13);
 
 			WaitNKE.Reset();
 			byte[] b = this.Serialize<CmdTime>(Ctime);
@@ -700,7 +700,7 @@ namespace SollaNor
 			CDev.Defin.Type = 0x31;
 			CDev.Defin.Version = 1;
 			CDev.DevFlag = (byte)((chb485.Checked) ? 1 : 0);
-			CDev.CRC_B2 = WMB_CRC((byte*)&CDev.Cmd, DIF_VAR);
+			CDev.CRC_B2 = WMB_CRC((byte*)&CDev.Cmd, 13);
 
 			WaitNKE.Reset();
 			byte[] b = this.Serialize<CmdDevice>(CDev);

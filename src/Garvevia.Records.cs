@@ -158,7 +158,7 @@ namespace SollaNor
                 Val.ListVif.Add( ListVif);
 
 
-                int difType = ListDif[0] & DIF_SPECIAL;
+                int difType = ListDif[0] & 0x0F;
                 switch (difType)
                 {
                     case (int)e_dif_val.VALUE_DIF_NONE:
@@ -384,7 +384,7 @@ namespace SollaNor
 
                             logStr += "\r\n   Value: " + str + " " + nbrStr +"\r\n";
 
-                            indx += (ListDif[0] & DIF_SPECIAL) + size;
+                            indx += (ListDif[0] & 0x0F) + size;
                             indx++;
                             
                             OutLogStr(logStr);
@@ -747,7 +747,7 @@ namespace SollaNor
                                 switch (ListVif[ListVif.Count - 1])
                                 {
                                     case 0x0E:      // текущая версия прибора
-                                        if ((ListDif[0] & DIF_SPECIAL) == DIF_BCD_4)  
+                                        if ((ListDif[0] & 0x0F) == DIF_BCD_4)  
                                         {
                                             logStr += String.Format("{0:X4}\r\n   Firmware Ver: {1:X2}.{2:X2}\r\n",
                                                 Val.result, MsgBuf[indx - 1], MsgBuf[indx - 2]);

@@ -1167,14 +1167,14 @@ namespace SollaNor
                     }
                     break;
                 case 11://л
-                    if (val.edId == DIF_BCD_4)
+                    if (val.edId == Ed_m3)
                     {
                         curVal *= 1000;
                         bChange = true;
                     }
                     break;
                 case 10://м.куб
-                    if (val.edId == DIF_BCD_6)
+                    if (val.edId == Ed_l)
                     {
                         curVal /= 1000;
                         bChange = true;

@@ -342,7 +342,7 @@ namespace SollaNor
             ComPort.StopBits = StopBits.One;
 
             ComPort.Parity = Parity.None;
-            ComPort.ReadTimeout = DIF_BCD_4;
+            ComPort.ReadTimeout = 10;
             ComPort.WriteTimeout = 5000;
             ComPort.WriteBufferSize = BufferSize;
             ComPort.ReadBufferSize = BufferSize;
