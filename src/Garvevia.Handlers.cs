@@ -183,13 +183,13 @@ namespace SollaNor
             }
             for (int i = 0; i < ind_max; i++) split[i] = split[i].Trim();
             byte bType = ConvertStringToType(split[0]);
-            if ((bType != 2) &&
-                (bType != 3) &&
-                (bType != 4) &&
-                (bType != 6) &&
-                (bType != 7) &&
-                (bType != 22) &&
-                (bType != 25)
+            if ((bType != Dev_Electro) &&
+                (bType != Dev_Gas) &&
+                (bType != Dev_Teplo) &&
+                (bType != Dev_GorVoda) &&
+                (bType != Dev_Voda) &&
+                (bType != Dev_HolVoda) &&
+                (bType != Dev_Impulse_Counter)
                 )
             {
                 result = LineErrorMsg(linecount, line + "\r\nПараметр 'Тип' [ " + split[0] + " ]\r\nДолжен содержать:"

@@ -119,7 +119,7 @@ namespace SollaNor
         {
             byte GDev = (byte)((Device & 0xFF00) >> 8);
             byte GIfs = (byte)(Device & 0x00FF);
-            if (GDev == 0x37)   // IC
+            if (GDev == Dev_Convertor)   // IC
             {
                 btnOldLoad.Visible = true;
                 btnLoadProg.Visible = false;

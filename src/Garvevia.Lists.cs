@@ -218,7 +218,7 @@ namespace SollaNor
             CmdHead pHead = new CmdHead();
             foreach (DevDefin item in this.MoveToMainList)
             {
-                if (item.Type != 0x37)
+                if (item.Type != Dev_Convertor)
                 {
                     cmd.Head = this.SetCommonField(pHead, sizeof(CmdDevice) - 7);
                     cmd.DevFlag = 0x80;
@@ -429,7 +429,7 @@ namespace SollaNor
             cmd.VIFS = 0x7c;
             cmd.Defin.Id = this.TextToBCD(this.IdBox.Text);
             cmd.Defin.Man = (ushort) this.TextToBCD(this.tbEdition.Text);
-            cmd.Defin.Type = 0x31;
+            cmd.Defin.Type = Dev_MUC;
             cmd.Defin.Version = 1;
             cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 13);
             this.WaitNKE.Reset();

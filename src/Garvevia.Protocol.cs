@@ -15,13 +15,13 @@ namespace SollaNor
 			msgHdr.link.C_field = 0x53;
 			msgHdr.link.IdNum = 0x99A90302;
 			msgHdr.link.Man = StringToMan("LAD");
-			msgHdr.link.Type = 0x36;
+			msgHdr.link.Type = Dev_RadioModem;
 
 			msgHdr.CI_field = 0x5B;
 			msgHdr.IdNum = TextToBCD(ConfBox.Text);
 			msgHdr.Man = StringToMan("SET");
 			msgHdr.Version = 1;
-			msgHdr.Type = 0x31;
+			msgHdr.Type = Dev_MUC;
 			msgHdr.DIFC = 0x02;
 			msgHdr.VIFC = 0x10FF;
 			msgHdr.link.CRC = WMB_CRC((byte*)&msgHdr.link, 10);
@@ -697,7 +697,7 @@ namespace SollaNor
 			CDev.VIFS = 0x7C;
 			CDev.Defin.Id = TextToBCD(SlaveBox.Text);
 			CDev.Defin.Man = StringToMan("SET");
-			CDev.Defin.Type = 0x31;
+			CDev.Defin.Type = Dev_MUC;
 			CDev.Defin.Version = 1;
 			CDev.DevFlag = (byte)((chb485.Checked) ? 1 : 0);
 			CDev.CRC_B2 = WMB_CRC((byte*)&CDev.Cmd, 13);

@@ -435,22 +435,22 @@ namespace SollaNor
                             {     // по " 00:000.0000 Wh", стр 48
                                 case 0x00:
                                     w = (w + (vif & 7)) - 6;
-                                    Val.edId = 2;
+                                    Val.edId = Ed_kWh;
                                     getTarifEnergyRec(dev.Type, ref ListDif, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x08:
-                                    if ((dev.Type == 4) &&
+                                    if ((dev.Type == Dev_Teplo) &&
                                             (dev.Man == StringToMan("BTR")) && 
                                             (dev.Vers == 0)) {
                                         w = (w + (vif & 7)) - 9;
-                                        Val.edId = 9;
+                                        Val.edId = Ed_GKal;
                                     }
                                     else
                                     {
                                         w = (w + (vif & 7)) - 3;
-                                        Val.edId = 6;
+                                        Val.edId = Ed_kJ;
                                     }
                                     getTarifEnergyRec( dev.Type, ref ListDif, ref Val);
                                     fg = true;
@@ -458,21 +458,21 @@ namespace SollaNor
 
                                 case 0x10:
                                     w = (w + (vif & 7)) - 6;
-                                    Val.edId = 10;
+                                    Val.edId = Ed_m3;
                                     getTarifVolumeRec(dev.Type, ref ListDif, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x18:
-                                    if (dev.Type == 4)
+                                    if (dev.Type == Dev_Teplo)
                                     {
                                         w = (w + (vif & 7)) - 6;
-                                        Val.edId = 14;
+                                        Val.edId = Ed_t;
                                     }
                                     else
                                     {
                                         w = (w + (vif & 7)) - 3;
-                                        Val.edId = 0xD;
+                                        Val.edId = Ed_kg;
                                     }
                                     getTarifMassRec(dev.Type, ref ListDif, ref Val);
                                     fg = true;
@@ -480,42 +480,42 @@ namespace SollaNor
 
                                 case 0x28:
                                     w = (w + (vif & 7)) - 3;
-                                    Val.edId = 0x15;
+                                    Val.edId = Ed_W;
                                     getTarifPowerRec(dev.Type, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x30:
                                     w = (w + (vif & 7)) - 6;
-                                    Val.edId = 0x18;
+                                    Val.edId = Ed_MKalh;
                                     getTarifPowerRec(dev.Type, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x38:
                                     w = (w + (vif & 7)) - 6;
-                                    Val.edId = 0x19;
+                                    Val.edId = Ed_m3h;
                                     getTarifVolumeFlowRateRec(ref ListDif, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x40:
                                     w = (w + (vif & 7)) - 7;
-                                    Val.edId = 0x1A;
+                                    Val.edId = Ed_m3m;
                                     getTarifVolumeFlowRateRec(ref ListDif, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x48:
                                     w = (w + (vif & 7)) - 9;
-                                    Val.edId = 0x1B;
+                                    Val.edId = Ed_m3s;
                                     getTarifVolumeFlowRateRec(ref ListDif, ref Val);
                                     fg = true;
                                     break;
 
                                 case 0x50:
                                     w = (w + (vif & 7)) - 3;
-                                    Val.edId = 0x1C;
+                                    Val.edId = Ed_kgh;
                                     getTarifMassFlowRateRec(ref Val);
                                     fg = true;
                                     break;
@@ -574,28 +574,28 @@ namespace SollaNor
 
                                     case 0x58:      // 00:001_*C, стр 51
                                         w = (w + (vif & 3)) - 3;
-                                        Val.edId = 0x1D;
+                                        Val.edId = Ed_gradC;
                                         getTarifFlowTempRec(ref ListDif, ref Val);
                                         fg = true;
                                         break;
 
                                     case 0x5C:      // 00:001_*C, стр 76
                                         w = (w + (vif & 3)) - 3;
-                                        Val.edId = 0x1D;
-                                        Val.titleId = 31;
+                                        Val.edId = Ed_gradC;
+                                        Val.titleId = Title_TempReturn;
                                         fg = true;
                                         break;
 
                                     case 0x60:      // 00:001_*C, стр 52 
                                         w = (w + (vif & 3)) - 3;
-                                        Val.edId = 0x1E;
+                                        Val.edId = Ed_gradK;
                                         getTarifTempDiffRec(ref ListDif, ref Val);
                                         fg = true;
                                         break;
 
                                     case 0x64:      // Внешний датчик температуры - MBMeterTemperature, стр 52
                                         w = (w + (vif & 3)) - 3;
-                                        Val.edId = 0x1D;
+                                        Val.edId = Ed_gradC;
                                         getTarifTempExternalRec(ref ListDif, ref Val);
                                         fg = true;
                                         break;
@@ -603,10 +603,10 @@ namespace SollaNor
                                     case 0x68:      // внешний датчик давления - MBMeterPressure
                                         // EliseBRU, стр 52
                                         w = (w + (vif & 3)) - 3;
-                                        if (dev.Type == 4)
-                                            Val.edId = 0x21;
+                                        if (dev.Type == Dev_Teplo)
+                                            Val.edId = Ed_kgcm2;
                                         else
-                                            Val.edId = 0x20;
+                                            Val.edId = Ed_bar;
                                         getTarifPressureRec(ref ListDif, ref Val);
                                         fg = true;
                                         break;
@@ -649,7 +649,7 @@ namespace SollaNor
                                                 Val.edId = (ushort)eUnitsIndex.DAY_UNIT_ID;
                                                 break;
                                         }
-                                        Val.titleId = 15;
+                                        Val.titleId = Title_Duration;
                                         fg = true;
                                         break;
 
@@ -714,7 +714,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = str;
-                                        Val.edId = (ushort)(ListVif[ListVif.Count - 1] == 2 ? 4 : 3);
+                                        Val.edId = (ushort)(ListVif[ListVif.Count - 1] == 2 ? Ed_kVARh : Ed_VARh);
                                         getTarifReactiveEnergyRec(ref ListDif, ref Val);
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -724,7 +724,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = str;
-                                        Val.edId = 36;
+                                        Val.edId = Ed_GJ;
                                         getTarifEnergyRec(dev.Type, ref ListDif, ref Val);
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -734,7 +734,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = str;
-                                        Val.edId = 23;
+                                        Val.edId = Ed_MKal;
                                         getTarifEnergyRec(dev.Type, ref ListDif, ref Val);
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -751,12 +751,12 @@ namespace SollaNor
                                         {
                                             logStr += String.Format("{0:X4}\r\n   Firmware Ver: {1:X2}.{2:X2}\r\n",
                                                 Val.result, MsgBuf[indx - 1], MsgBuf[indx - 2]);
-                                            Val.titleId = 49;
+                                            Val.titleId = Title_FirmwareVer;
                                         }
                                         else
                                         {
                                             logStr = Val.result.ToString();
-                                            Val.titleId = 57;
+                                            Val.titleId = Title_AsseblyNum;
                                         }
 
                                         str = Val.result.ToString();
@@ -764,7 +764,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 49;
+                                        Val.titleId = Title_FirmwareVer;
                                         ListValue.Add(Val);
                                         break;
 
@@ -775,7 +775,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 49;
+                                        Val.titleId = Title_FirmwareVer;
                                         ListValue.Add(Val);
                                         TechValue.Add(Val);
                                         logStr += String.Format("0x{0:X2}{1:X2}\r\n", MsgBuf[indx - 1], MsgBuf[indx - 2]) + "   Версия ПО: " + str + "\r\n";
@@ -787,7 +787,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 60;
+                                        Val.titleId = Title_Alarm;
                                         ListValue.Add(Val);
                                         TechValue.Add(Val);
                                         logStr += "   ";
@@ -807,7 +807,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 49;
+                                        Val.titleId = Title_FirmwareVer;
                                         ListValue.Add(Val);
                                         break;
 
@@ -817,7 +817,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 57;
+                                        Val.titleId = Title_AsseblyNum;
                                         ListValue.Add(Val);
                                         break;
 
@@ -837,7 +837,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.edId = 0;
-                                        Val.titleId = 50;
+                                        Val.titleId = Title_FirmwareId;
 
                                         ListValue.Add(Val);
                                         TechValue.Add(Val);
@@ -848,7 +848,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = String.Format("{0}", (sbyte)MsgBuf[indx - 1]);
-                                        Val.edId = 41;
+                                        Val.edId = Ed_dBm;
                                         Val.titleId = (ushort)eCaptionIndex.RF_LEVEL;
 
                                         ListValue.Add(Val);
@@ -860,7 +860,7 @@ namespace SollaNor
                                         Val.postfixNum = 0;
                                         Val.prefixNum = 0;
                                         Val.val = str;
-                                        Val.edId = 17;
+                                        Val.edId = Ed_hour;
                                         Val.titleId = (ushort)eCaptionIndex.BATTERY_USAGE_TIME_H;
 
                                         ListValue.Add(Val);
@@ -872,7 +872,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 59;
+                                        Val.titleId = Title_ReportDay;
 
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -883,7 +883,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 57;
+                                        Val.titleId = Title_AsseblyNum;
 
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -894,7 +894,7 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = 58;
+                                        Val.titleId = Title_InpAssignment;
 
                                         ListValue.Add(Val);
                                         logStr += "   " + getValueStr(dev.Type, ref Val) + "\r\n";
@@ -912,7 +912,7 @@ namespace SollaNor
                             {
                                 case 0x76:      // ответ на команду обмена
                                     Val.edId = 0;
-                                    Val.titleId = 56;
+                                    Val.titleId = Title_ImpWeight;
                                     Val.postfixNum = 0;
                                     Val.prefixNum = 0;
                                     Val.val = str;
@@ -1092,7 +1092,7 @@ namespace SollaNor
         {
             switch (devType)
             {
-                case 4:
+                case Dev_Teplo:
                     value.titleId = (ushort)eCaptionIndex.HOT_WATER_POWER_CALC;
                     break;
 
@@ -1136,10 +1136,10 @@ namespace SollaNor
         {
             switch (devType)
             {
-                case 4:
-                case 6:
-                case 7:
-                case 22:
+                case Dev_Teplo:
+                case Dev_GorVoda:
+                case Dev_Voda:
+                case Dev_HolVoda:
                     value.titleId = (ushort)eCaptionIndex.ENERGY_VALUME;
                     break;
 

@@ -14,19 +14,19 @@ namespace SollaNor
         {
             switch (devType)
             {
-                case 3://GM
-                    value.titleId = 45;
+                case Dev_Gas://GM
+                    value.titleId = Title_GasVolume;
                     break;
-                case 4://HM
-                    value.titleId = 28;
+                case Dev_Teplo://HM
+                    value.titleId = Title_CoolantVolume;
                     break;
-                case 6://WWM
-                case 7://WM
-                case 22://CWM
-                    value.titleId = 44;
+                case Dev_GorVoda://WWM
+                case Dev_Voda://WM
+                case Dev_HolVoda://CWM
+                    value.titleId = Title_WaterVolume;
                     break;
                 default:
-                    value.titleId = 5;
+                    value.titleId = Title_Volume;
                     break;
             }
             if (dif.Count == 2)//без доп. байтов
@@ -49,7 +49,7 @@ namespace SollaNor
             }
             if (dif.Count == 2 && dif[dif.Count - 1] == 48)
             {
-                value.titleId = 39;
+                value.titleId = Title_VolumeAdditionIn;
             }
             return true;
         }
@@ -58,31 +58,31 @@ namespace SollaNor
         {
             switch (devType)
             {
-                case 2://EM
-                    value.titleId = 2;
+                case Dev_Electro://EM
+                    value.titleId = Title_ElectroEnergy;
                     break;
-                case 4://HM
-                    value.titleId = 4;
+                case Dev_Teplo://HM
+                    value.titleId = Title_TermalEnergy;
                     break;
                 default:
-                    value.titleId = 1;
+                    value.titleId = Title_Energy;
                     break;
             }
-            if ((devType == 4) && (dif.Count == 2) && (dif[dif.Count - 1] == 0))
+            if ((devType == Dev_Teplo) && (dif.Count == 2) && (dif[dif.Count - 1] == 0))
                 value.prefixNum = 1;
-            else if ((devType == 4) && (dif.Count == 2) && (dif[dif.Count - 1] == 32))
+            else if ((devType == Dev_Teplo) && (dif.Count == 2) && (dif[dif.Count - 1] == 32))
             {
                 value.prefixNum = 1;
                 value.postfixNum = 3;
             }
-            else if ((devType == 4) && (dif.Count == 2) && (dif[dif.Count - 1] == 64))
+            else if ((devType == Dev_Teplo) && (dif.Count == 2) && (dif[dif.Count - 1] == 64))
                 value.prefixNum = 2;
-            else if ((devType == 4) && (dif.Count == 2) && (dif[dif.Count - 1] == 96))
+            else if ((devType == Dev_Teplo) && (dif.Count == 2) && (dif[dif.Count - 1] == 96))
             {
                 value.prefixNum = 2;
                 value.postfixNum = 3;
             }
-            if (devType == 2 && dif.Count == 2)//без доп. байтов
+            if (devType == Dev_Electro && dif.Count == 2)//без доп. байтов
             {
                 if ((dif[dif.Count - 1] == 16) || (dif[dif.Count - 1] == 32) || (dif[dif.Count - 1] == 48))//тарифы от 1 до 3
                 {
@@ -90,23 +90,23 @@ namespace SollaNor
                     return true;
                 }
             }
-            if (devType == 2 && dif.Count == 2)//без доп. байтов
+            if (devType == Dev_Electro && dif.Count == 2)//без доп. байтов
             {
                 if ((dif[dif.Count - 1] == 80) || (dif[dif.Count - 1] == 96) || (dif[dif.Count - 1] == 112))//тарифы от 1 до 3
                 {
                     value.postfixNum = ((dif[dif.Count - 1] & (~0x40)) >> 4);//номер тарифа
-                    value.titleId = 41;
+                    value.titleId = Title_ElectroEnergyRev;
                     return true;
                 }
             }
-            if (devType == 2 && dif.Count == 3)//дополнение
+            if (devType == Dev_Electro && dif.Count == 3)//дополнение
             {
                 if ((dif[dif.Count - 1] == 16) || (dif[dif.Count - 1] == 32) || (dif[dif.Count - 1] == 48))//тарифы от 1 до 3
                 {
                     value.postfixNum = 3 + (dif[dif.Count - 1] >> 4);//номер тарифа
 
                     if ((dif[1] & (0x40)) == 0x40)
-                        value.titleId = 41;
+                        value.titleId = Title_ElectroEnergyRev;
                 }
             }
             return true;
@@ -114,13 +114,13 @@ namespace SollaNor
 
         private bool getTarifReactiveEnergyRec(ref List<byte> dif, ref ValueStruct value)
         {
-            value.titleId = 3;
+            value.titleId = Title_ReactiveEnergy;
             if (dif.Count == 2)//без доп. байтов
             {
                 if ((dif[dif.Count - 1] == 16) || (dif[dif.Count - 1] == 32) || (dif[dif.Count - 1] == 48))//тарифы от 1 до 3
                 {
                     value.postfixNum = (dif[dif.Count - 1] >> 4);//номер тарифа
-                    value.titleId = 3;
+                    value.titleId = Title_ReactiveEnergy;
                     return true;
                 }
             }
@@ -129,7 +129,7 @@ namespace SollaNor
                 if ((dif[dif.Count - 1] == 80) || (dif[dif.Count - 1] == 96) || (dif[dif.Count - 1] == 112))//тарифы от 1 до 3
                 {
                     value.postfixNum = ((dif[dif.Count - 1] & (~0x40)) >> 4);//номер тарифа
-                    value.titleId = 40;
+                    value.titleId = Title_ReactiveEnergyRev;
                     return true;
                 }
             }
@@ -140,7 +140,7 @@ namespace SollaNor
                     value.postfixNum = 3 + (dif[dif.Count - 1] >> 4);//номер тарифа
 
                     if ((dif[1] & (0x40)) == 0x40)
-                        value.titleId = 40;
+                        value.titleId = Title_ReactiveEnergyRev;
                 }
             }
             return true;
@@ -153,10 +153,10 @@ namespace SollaNor
             {
                 switch (devType)
                 {
-                    case 2://EM
+                    case Dev_Electro://EM
                         val += string.Format("(тариф {0})", value.postfixNum);
                         break;
-                    case 4://HM
+                    case Dev_Teplo://HM
                         val += string.Format("(трубопровод {0})", value.postfixNum);
                         break;
                     default:
@@ -178,127 +178,127 @@ namespace SollaNor
         {
             switch(code)
             {
-            case 0:
+            case Title_None:
                 return "";
-            case 1:
+            case Title_Energy:
                 return "Энергия";
-            case 2:
+            case Title_ElectroEnergy:
                 return "Электроэнергия";
-            case 3:
+            case Title_ReactiveEnergy:
                 return "Реактивная энергия";
-            case 4:
+            case Title_TermalEnergy:
                 return "Тепловая энергия";
-            case 5:
+            case Title_Volume:
                 return "Объем";
-            case 6:
+            case Title_Mass:
                 return "Масса";
-            case 7:
+            case Title_TimeWorking:
                 return "Время работы";
-            case 8:
+            case Title_TimeCharging:
                 return "Время заряда";
-            case 9:
+            case Title_Power:
                 return "Мощность";
-            case 10:
+            case Title_VolumeFlowRate:
                 return "Объемный расход";
-            case 11:
+            case Title_MassFlowRate:
                 return "Массовый расход";
-            case 12:
+            case Title_TempDiff:
                 return "Разность температур";
-            case 13:
+            case Title_TempExternal:
                 return "Внешняя температура";
-            case 14:
+            case Title_Pressure:
                 return "Давление";
-            case 15:
+            case Title_Duration:
                 return "Длительность";
-            case 16:
+            case Title_DurationAver:
                 return "Средняя длительность";
-            case 17:
+            case Title_Temp:
                 return "Температура";
-            case 18:
+            case Title_DeviceModification:
                 return "Модификация устройства";
-            case 20:
+            case Title_HardwareVer:
                 return "Версия аппаратной части";
-            case 19:
+            case Title_SoftwareVer:
                 return "Версия программной части";
-            case 21:
+            case Title_State:
                 return "Состояние";
-            case 22:
+            case Title_Status:
                 return "Статус";
-            case 23:
+            case Title_Version:
                 return "Версия";
-            case 24:
+            case Title_DateDevTransmit:
                 return "Дата, переданная устройством";
-            case 25:
+            case Title_TimeDevTransmit:
                 return "Время, переданное устройством";
-            case 26:
+            case Title_BatChargeLevel:
                 return "Уровень заряда аккумуляторной батареи";
-            case 27:
+            case Title_SignalLevel:
                 return "Уровень сигнала";
-            case 28:
+            case Title_CoolantVolume:
                 return "Объем теплоносителя";
-            case 29:
+            case Title_TermalPower:
                 return "Тепловая мощность";
-            case 32:
+            case Title_CoolantFlowRate:
                 return "Расход теплоносителя";
-            case 30:
+            case Title_TempFlow:
                 return "Температура на подающем трубопроводе";
-            case 31:
+            case Title_TempReturn:
                 return "Температура на обратном трубопроводе";
-            case 33:
+            case Title_MassOfDemand:
                 return "Масса водоразбора";
-            case 34:
+            case Title_TempColWater:
                 return "Температура холодной воды";
-            case 35:
+            case Title_TempHotWater:
                 return "Температура горячей воды";
-            case 36:
+            case Title_TempAir:
                 return "Температура воздуха";
-            case 37:
+            case Title_PeriodNormalWork:
                 return "Период нормальной работы";
-            case 38:
+            case Title_PeriodNotCalc:
                 return "Период отсутствия счета";
-            case 39:
+            case Title_VolumeAdditionIn:
                 return "Объем воды по дополнительному входу";
-            case 40:
+            case Title_ReactiveEnergyRev:
                 return "Реактивная энергия отпущенная";
-            case 41:
+            case Title_ElectroEnergyRev:
                 return "Электроэнергия отпущенная";
-            case 42:
+            case Title_TermalEnergyRev:
                 return "Тепловая энергия отпущенная";
-            case 43:
+            case Title_EnergyRev:
                 return "Энергия отпущенная";
-            case 44:
+            case Title_WaterVolume:
                 return "Объем воды";
-            case 45:
+            case Title_GasVolume:
                 return "Объем газа";
-            case 46:
+            case Title_WaterMass:
                 return "Масса воды";
-            case 47:
+            case Title_PeriodPowerUp:
                 return "Период запуска";
-            case 48:
+            case Title_UnknownVIF:
                 return "Неизвестное значение VIB";
-            case 49:
+            case Title_FirmwareVer:
                 return "Firmware ver";
-            case 50:
+            case Title_FirmwareId:
                 return "Firmware id";
-            case 51:
+            case Title_PressureFlow:
                 return "Давление в подающем трубопроводе";
-            case 52:
+            case Title_PressureReturn:
                 return "Давление в обратном трубопроводе";
-            case 53:
+            case Title_WaterMassFlow:
                 return "Масса воды в подающем трубопроводе";
-            case 54:
+            case Title_WaterMassReturn:
                 return "Масса воды в обратном трубопроводе";
-            case 55:
+            case Title_ImpDuration:
                 return "Длительность импульса";
-            case 56:
+            case Title_ImpWeight:
                 return "Вес импульса";
-            case 57:
+            case Title_AsseblyNum:
                 return "Номер сборки";
-            case 58:
+            case Title_InpAssignment:
                 return "Назначение входа";
-            case 59:
+            case Title_ReportDay:
                 return "Отчетный день";
-            case 60:
+            case Title_Alarm:
                 return "Флажок аварии";
             default:
                 return "";
@@ -309,93 +309,93 @@ namespace SollaNor
         {
             switch(code)
             {
-            case 0:
+            case Ed_None:
                 return "";
-            case 1:
+            case Ed_Wh:
                 return "Вт.час";
-            case 2:
+            case Ed_kWh:
                 return "кВт.час";
-            case 3:
+            case Ed_VARh:
                 return "ВАР.час";
-            case 4:
+            case Ed_kVARh:
                 return "кВАР.час";
-            case 5:
+            case Ed_J:
                 return "Дж";
-            case 6:
+            case Ed_kJ:
                 return "кДж";
-            case 7:
+            case Ed_Kal:
                 return "кал";
-            case 8:
+            case Ed_kKal:
                 return "ккал";
-            case 9:
+            case Ed_GKal:
                 return "Гкал";
-            case 10:
+            case Ed_m3:
                 return "м.куб";
-            case 11:
+            case Ed_l:
                 return "л";
-            case 12:
+            case Ed_g:
                 return "г";
-            case 13:
+            case Ed_kg:
                 return "кг";
-            case 14:
+            case Ed_t:
                 return "т";
-            case 15:
+            case Ed_sec:
                 return "сек";
-            case 16:
+            case Ed_min:
                 return "мин";
-            case 17:
+            case Ed_hour:
                 return "час";
-            case 18:
+            case Ed_day:
                 return "дн";
-            case 19:
+            case Ed_mounth:
                 return "мес";
-            case 20:
+            case Ed_year:
                 return "год";
-            case 21:
+            case Ed_W:
                 return "Вт";
-            case 22:
+            case Ed_Jh:
                 return "Дж/час";
-            case 23:
+            case Ed_MKal:
                 return "Мкал";
-            case 24:
+            case Ed_MKalh:
                 return "Мкал/час";
-            case 25:
+            case Ed_m3h:
                 return "м.куб/час";
-            case 26:
+            case Ed_m3m:
                 return "м.куб/мин";
-            case 27:
+            case Ed_m3s:
                 return "м.куб/сек";
-            case 28:
+            case Ed_kgh:
                 return "кг/час";
-            case 29:
+            case Ed_gradC:
                 return "°С";
-            case 30:
+            case Ed_gradK:
                 return "K";
-            case 31:
+            case Ed_gradF:
                 return "°F";
-            case 32:
+            case Ed_bar:
                 return "бар";
-            case 33:
+            case Ed_kgcm2:
                 return "кг/см.кв";
-            case 34:
+            case Ed_MWh:
                 return "МВт.час";
-            case 35:
+            case Ed_MJ:
                 return "МДж";
-            case 36:
+            case Ed_GJ:
                 return "ГДж";
-            case 37:
+            case Ed_kW:
                 return "кВт";
-            case 38:
+            case Ed_MW:
                 return "МВт";
-            case 39:
+            case Ed_GW:
                 return "ГВт";
-            case 40:
+            case Ed_proc:
                 return "%";
-            case 41:
+            case Ed_dBm:
                 return "дБм";
-            case 42:
+            case Ed_GWh:
                 return "ГВт.час";
-            case 43:
+            case Ed_msec:
                 return "мсек";
             default:
                 return "";
@@ -406,41 +406,41 @@ namespace SollaNor
         {
             switch(code)
             {
-            case 0:
+            case Dev_Other:
                 return "Другие";
-            case 2:
+            case Dev_Electro:
                 return "Электричество (счетчик)";
-            case 3:
+            case Dev_Gas:
                 return "Газ (счетчик)";
-            case 4:
+            case Dev_Teplo:
                 return "Тепло (счетчик)";
-            case 12:
+            case Dev_Teplo1:
                 return "Тепло (счетчик)";
-            case 6:
+            case Dev_GorVoda:
                 return "Горячая вода (счетчик)";
-            case 7:
+            case Dev_Voda:
                 return "Вода (счетчик)";
-            case 22:
+            case Dev_HolVoda:
                 return "Холодная вода (счетчик)";
-            case 32:
+            case Dev_Electro_Privod:
                 return "Электричество (привод)";
-            case 33:
+            case Dev_Gas_Privod:
                 return "Газ (привод)";
-            case 34:
+            case Dev_Voda_Privod:
                 return "Вода (привод)";
-            case 37:
+            case Dev_Indicator:
                 return "Индикатор";
-            case 38:
+            case Dev_Zamok:
                 return "Электронный замок";
-            case 24:
+            case Dev_Pressure_Sensor:
                 return "Датчик давления";
-            case 25:
+            case Dev_Impulse_Counter:
                 return "Счетчик импульсов";
-            case 49:
+            case Dev_MUC:
                 return "Концентратор";
-            case 54:
+            case Dev_RadioModem:
                 return "Радиомодем";
-            case 55:
+            case Dev_Convertor:
                 return "Преобразователь интерфейсов";
             case 35:
             case 36:
@@ -460,22 +460,22 @@ namespace SollaNor
             {
                 if (vecVal[i].val != "" && vecVal[i].val.IndexOf('-') == 0)
                 {
-                    if (vecVal[i].titleId == 2 ||
-                        vecVal[i].titleId == 1 ||
-                        vecVal[i].titleId == 4 ||
-                        vecVal[i].titleId == 5 ||
-                        vecVal[i].titleId == 44 ||
-                        vecVal[i].titleId == 45 ||
-                        vecVal[i].titleId == 46 ||
-                        vecVal[i].titleId == 6)
+                    if (vecVal[i].titleId == Title_ElectroEnergy ||
+                        vecVal[i].titleId == Title_Energy ||
+                        vecVal[i].titleId == Title_TermalEnergy ||
+                        vecVal[i].titleId == Title_Volume ||
+                        vecVal[i].titleId == Title_WaterVolume ||
+                        vecVal[i].titleId == Title_GasVolume ||
+                        vecVal[i].titleId == Title_WaterMass ||
+                        vecVal[i].titleId == Title_Mass)
                     {
-                        return 166;//significantly abnormal counters values
+                        return Err_Value;//significantly abnormal counters values
                     }
                 }
 
             }
 
-            if (dev.Type != 2)
+            if (dev.Type != Dev_Electro)
                 return 0;
 
             Boolean bFl = false;
@@ -483,8 +483,8 @@ namespace SollaNor
             for (int i2 = 0; i2 != cnt; ++i2)
             {
                 val = vecVal[i2];
-                if (val.titleId == 2 ||
-                    val.titleId == 1)
+                if (val.titleId == Title_ElectroEnergy ||
+                    val.titleId == Title_Energy)
                 {
                     if (val.postfixNum == 0)
                         return 0;
@@ -501,13 +501,13 @@ namespace SollaNor
             for (int i3 = 0; i3 != cnt; ++i3)
             {
                 val = vecVal[i3];
-                if (val.titleId == 2 ||
-                    val.titleId == 1)
+                if (val.titleId == Title_ElectroEnergy ||
+                    val.titleId == Title_Energy)
                 {
                     if (edId == 0)
                         edId = val.edId;
                     if (edId != 0 && !calcValueToEdId(edId, ref val))
-                        return 181;
+                        return Err_Numeric_Data_Format;
                     //calc max
                     var precise = getMaxPrecise(val.val, val.val);
                     if (precise > maxPrec)
@@ -521,7 +521,7 @@ namespace SollaNor
                     }
                     catch (Exception)
                     {
-                        return 181;
+                        return Err_Numeric_Data_Format;
                     }
                     valueSumm += curVal;
                 }
@@ -531,7 +531,7 @@ namespace SollaNor
             val.edId = edId;
             val.postfixNum = 0;
             val.prefixNum = 0;
-            val.titleId = 2;
+            val.titleId = Title_ElectroEnergy;
             vecVal.Add(val);
 
             return 0;
@@ -554,50 +554,50 @@ namespace SollaNor
             bChange = false;
             switch(edId)
             {
-                case 5://Дж
+                case Ed_J://Дж
                     switch (val.edId)
                     {
-                        case 6:
+                        case Ed_kJ:
                             curVal *= 1000;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal *= 3600;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 3600 * 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 3600 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 3600 * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal *= 4.1868;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 4.1868 * 1000;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 4.1868 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 4.1868 * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
@@ -605,50 +605,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 6://кДж
+                case Ed_kJ://кДж
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = (curVal * 3600) / 1000;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 3600;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 3600 * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 3600 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = (curVal * 4.1868) / 1000;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 4.1868;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 4.1868 * 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 4.1868 * 1000 * 1000;
                             bChange = true;
                             break;
@@ -656,50 +656,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 35://МДж
+                case Ed_MJ://МДж
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = (curVal * 3600) / 1e6;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = (curVal * 3600) / 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 3600;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 3600 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = (curVal * 4.1868) / 1e6;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = (curVal * 4.1868) / 1000;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 4.1868;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 4.1868 * 1000;
                             bChange = true;
                             break;
@@ -707,50 +707,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 36://ГДж
+                case Ed_GJ://ГДж
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal / 1e9;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = (curVal * 3600) / 1e9;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = (curVal * 3600) / 1e6;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = (curVal * 3600) / 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 3600;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = (curVal * 4.1868) / 1e9;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = (curVal * 4.1868) / 1e6;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = (curVal * 4.1868) / 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 4.1868;
                             bChange = true;
                             break;
@@ -758,50 +758,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 1://Вт.час
+                case Ed_Wh://Вт.час
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.00027778;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.27778;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 277.777778;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 277777.7777778;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 1.163;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1.163 * 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1.163 * 1000 * 1000;
                             bChange = true;
                             break;
@@ -809,50 +809,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 2://кВт.час
+                case Ed_kWh://кВт.час
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.00027778 / 1000;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.27778 / 1000;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 277.777778 / 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 277777.7777778 / 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1.163;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1.163 * 1000;
                             bChange = true;
                             break;
@@ -860,50 +860,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 34://МВт.час
+                case Ed_MWh://МВт.час
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.00027778 / 1e6;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.27778 / 1e6;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 277.777778 / 1e6;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 277777.7777778 / 1e6;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal * 1.163 / 1e9;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1.163;
                             bChange = true;
                             break;
@@ -911,50 +911,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 42://ГВт.час
+                case Ed_GWh://ГВт.час
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.00027778 / 1e9;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.27778 / 1e9;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 277.777778 / 1e9;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 277777.7777778 / 1e9;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal / 1e9;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal * 1.163 / 1e12;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 1.163 / 1e9;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1.163 / 1e6;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1.163 / 1000;
                             bChange = true;
                             break;
@@ -962,50 +962,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 7://кал
+                case Ed_Kal://кал
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.239;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.239 * 1000;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 0.239 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 0.239 * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal * 859.5;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 859.5 * 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 859.5 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 859.5 * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1000 * 1000 * 1000;
                             bChange = true;
                             break;
@@ -1013,50 +1013,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 8://ккал
+                case Ed_kKal://ккал
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.239 / 1000;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.239;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 0.239 * 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 0.239 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal * 859.5 / 1000;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 859.5;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 859.5 * 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 859.5 * 1000 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1000 * 1000;
                             bChange = true;
                             break;
@@ -1064,50 +1064,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 23://Мкал
+                case Ed_MKal://Мкал
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.239 / 1e6;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.239 / 1000;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 0.239;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 0.239 * 1000;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal * 859.5 / 1e6;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 859.5 / 1000;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 859.5;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 859.5 * 1000;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
-                        case 9:
+                        case Ed_GKal:
                             curVal = curVal * 1000;
                             bChange = true;
                             break;
@@ -1115,50 +1115,50 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 9://Гкал
+                case Ed_GKal://Гкал
                     switch (val.edId)
                     {
-                        case 5:
+                        case Ed_J:
                             curVal = curVal * 0.239 / 1e9;
                             bChange = true;
                             break;
-                        case 6:
+                        case Ed_kJ:
                             curVal = curVal * 0.239 / 1e6;
                             bChange = true;
                             break;
-                        case 35:
+                        case Ed_MJ:
                             curVal = curVal * 0.239 / 1000;
                             bChange = true;
                             break;
-                        case 36:
+                        case Ed_GJ:
                             curVal = curVal * 0.239;
                             bChange = true;
                             break;
-                        case 1:
+                        case Ed_Wh:
                             curVal = curVal * 859.5 / 1e9;
                             bChange = true;
                             break;
-                        case 2:
+                        case Ed_kWh:
                             curVal = curVal * 859.5 / 1e6;
                             bChange = true;
                             break;
-                        case 34:
+                        case Ed_MWh:
                             curVal = curVal * 859.5 / 1000;
                             bChange = true;
                             break;
-                        case 42:
+                        case Ed_GWh:
                             curVal = curVal * 859.5;
                             bChange = true;
                             break;
-                        case 7:
+                        case Ed_Kal:
                             curVal = curVal / 1e9;
                             bChange = true;
                             break;
-                        case 8:
+                        case Ed_kKal:
                             curVal = curVal / 1e6;
                             bChange = true;
                             break;
-                        case 23:
+                        case Ed_MKal:
                             curVal = curVal / 1000;
                             bChange = true;
                             break;
@@ -1166,14 +1166,14 @@ namespace SollaNor
                             return true;
                     }
                     break;
-                case 11://л
+                case Ed_l://л
                     if (val.edId == Ed_m3)
                     {
                         curVal *= 1000;
                         bChange = true;
                     }
                     break;
-                case 10://м.куб
+                case Ed_m3://м.куб
                     if (val.edId == Ed_l)
                     {
                         curVal /= 1000;
@@ -1209,34 +1209,34 @@ namespace SollaNor
             var str = "???";
             switch (type)
             {
-                case 2:
+                case Dev_Electro:
                     str = "EM";
                     break;
-                case 3:
+                case Dev_Gas:
                     str = "GM";
                     break;
-                case 4:
+                case Dev_Teplo:
                     str = "HM";
                     break;
-                case 6:
+                case Dev_GorVoda:
                     str = "WWM";
                     break;
-                case 7:
+                case Dev_Voda:
                     str = "WM";
                     break;
-                case 25:
+                case Dev_Impulse_Counter:
                     str = "PM";
                     break;
-                case 22:
+                case Dev_HolVoda:
                     str = "CWM";
                     break;
-                case 49:
+                case Dev_MUC:
                     str = "MUC";
                     break;
-                case 54:
+                case Dev_RadioModem:
                     str = "MU?";
                     break;
-                case 55:
+                case Dev_Convertor:
                     str = "IC";
                     break;
             }
@@ -1248,37 +1248,37 @@ namespace SollaNor
             byte type = 0xff;
             if (stype == "CWM")
             {
-                type = 22;
+                type = Dev_HolVoda;
             }
 
             switch (stype)
             {
                 case "CWM":
-                    type = 22;
+                    type = Dev_HolVoda;
                     break;
                 case "WWM":
-                    type = 6;
+                    type = Dev_GorVoda;
                     break;
                 case "WM":
-                    type = 7;
+                    type = Dev_Voda;
                     break;
                 case "EM":
-                    type = 2;
+                    type = Dev_Electro;
                     break;
                 case "GM":
-                    type = 3;
+                    type = Dev_Gas;
                     break;
                 case "HM":
-                    type = 4;
+                    type = Dev_Teplo;
                     break;
                 case "PM":
-                    type = 25;
+                    type = Dev_Impulse_Counter;
                     break;
                 case "MUC":
-                    type = 49;
+                    type = Dev_MUC;
                     break;
                 case "IC":
-                    type = 55;
+                    type = Dev_Convertor;
                     break;
             }
             return type;
