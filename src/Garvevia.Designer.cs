@@ -995,7 +995,7 @@ namespace SollaNor {
             btnReadDevice.TabIndex = 4;
             btnReadDevice.Text = "Чтение";
             btnReadDevice.UseVisualStyleBackColor = true;
-            btnReadDevice.Click += new System.EventHandler(this.btnMListRead_Click);
+            btnReadDevice.Click += new System.EventHandler(this.btnReadDevice_Click);
             // 
             // btnMainDelete
             // 
@@ -1192,7 +1192,7 @@ namespace SollaNor {
             btnOldLoad.Text = "Загрузить";
             btnOldLoad.UseVisualStyleBackColor = true;
             btnOldLoad.Visible = false;
-            btnOldLoad.Click += new System.EventHandler(this.btnLoadProg_Click);
+            btnOldLoad.Click += new System.EventHandler(this.btnOldLoad_Click);
             // 
             // btnLoadProg
             // 
@@ -1203,7 +1203,7 @@ namespace SollaNor {
             btnLoadProg.Text = "Загрузить!";
             btnLoadProg.UseVisualStyleBackColor = true;
             btnLoadProg.Visible = false;
-            btnLoadProg.Click += new System.EventHandler(this.btnLoadEncodeProg_Click);
+            btnLoadProg.Click += new System.EventHandler(this.btnLoadProg_Click);
             // 
             // groupBox11
             // 
@@ -1526,7 +1526,7 @@ namespace SollaNor {
             tabMain.Size = new System.Drawing.Size(1142, 672);
             tabMain.TabIndex = 0;
             tabMain.Text = "Главная";
-            tabMain.DoubleClick += new System.EventHandler(this.tabPage1_DoubleClick);
+            tabMain.DoubleClick += new System.EventHandler(this.tabMain_DoubleClick);
             // 
             // grbBroadcast
             // 
@@ -3092,7 +3092,7 @@ namespace SollaNor {
             SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             Text = "Конфигуратор сети сбора";
             FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Garvevia_FormClosing);
-            Load += new System.EventHandler(this.Form1_Load);
+            Load += new System.EventHandler(this.Garvevia_Load);
             KeyDown += new System.Windows.Forms.KeyEventHandler(this.Garvevia_KeyDown);
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             tabServer.ResumeLayout(false);

@@ -11,7 +11,7 @@ namespace SollaNor
 {
     public partial class Garvevia : Form
     {
-        private void btnLoadProg_Click(object sender, EventArgs e)
+        private void btnOldLoad_Click(object sender, EventArgs e)
         {
             DialogResult dr;
 

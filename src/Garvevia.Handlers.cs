@@ -88,7 +88,7 @@ namespace SollaNor
             ClearTempList();
         }
 
-        private void btnMListRead_Click(object sender, EventArgs e)
+        private void btnReadDevice_Click(object sender, EventArgs e)
         {
             TslResult.Text = "";
             TslResult.Invalidate();

@@ -349,7 +349,7 @@ namespace SollaNor
                     case 1:
                         if (ListVif[0] == 0x6D)
                         { // дата и время
-                            ParseData(x, ResValue);
+                            ParseDateTime(x, ResValue);
                             str = String.Format("{0:dd/MM/yyy  HH:mm:ss}", TimeResult);
                             Val.val = str;
                             logStr += "   Date and Time: " + str + "\r\n";
@@ -943,7 +943,7 @@ namespace SollaNor
             return 0;
         }
 
-        ushort ParseData( int size, ulong val)
+        ushort ParseDateTime( int size, ulong val)
         {
             ushort year;
             byte month;

@@ -835,7 +835,7 @@ namespace SollaNor
         #region Кодирование
 
         /* Загрузка и кодирование программы */
-        private void btnLoadEncodeProg_Click(object sender, EventArgs e)
+        private void btnLoadProg_Click(object sender, EventArgs e)
         {
             DialogResult res = openFileDialog1.ShowDialog();
             if (res != DialogResult.OK) return;

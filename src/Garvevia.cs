@@ -104,7 +104,7 @@ namespace SollaNor
              ShowTechnolTab();
         }
 
-        private void tabPage1_DoubleClick(object sender, EventArgs e)
+        private void tabMain_DoubleClick(object sender, EventArgs e)
         {
             ShowTechnolTab();
          }
@@ -172,7 +172,7 @@ namespace SollaNor
         }
 
        
-        private void Form1_Load(object sender, EventArgs e)
+        private void Garvevia_Load(object sender, EventArgs e)
         {
             statusStrip1.Items.AddRange(new ToolStripItem[]{strOpen,Tsl1,TslGarvevia,TslResult,TslTeh});
        	    
