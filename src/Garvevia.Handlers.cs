@@ -799,7 +799,7 @@ namespace SollaNor
              UInt16 d, i;
              int j;
 
-             d = (UInt16)0;
+             d = 0;
 
              for (j = 0; j < len; j++)
              {

@@ -45,7 +45,7 @@ namespace SollaNor
                         this.RfOut();
                     }
                     this.bWaitAnswer = true;
-                    bool flag = this.WaitNKE.WaitOne(0x7d0);
+                    bool flag = this.WaitNKE.WaitOne(2000);
                     this.bWaitAnswer = false;
                     if (flag)
                     {
@@ -107,7 +107,7 @@ namespace SollaNor
                     this.RfOut();
                 }
                 this.bWaitAnswer = true;
-                bool flag = this.WaitNKE.WaitOne(0x7d0);
+                bool flag = this.WaitNKE.WaitOne(2000);
                 this.bWaitAnswer = false;
                 if (flag)
                 {
@@ -178,7 +178,7 @@ namespace SollaNor
                         this.RfOut();
                     }
                     this.bWaitAnswer = true;
-                    bool flag = this.WaitNKE.WaitOne(0x7d0);
+                    bool flag = this.WaitNKE.WaitOne(2000);
                     this.bWaitAnswer = false;
                     if (flag)
                     {
@@ -239,7 +239,7 @@ namespace SollaNor
                         this.RfOut();
                     }
                     this.bWaitAnswer = true;
-                    bool flag = this.WaitNKE.WaitOne(0x7d0);
+                    bool flag = this.WaitNKE.WaitOne(2000);
                     this.bWaitAnswer = false;
                     if (!flag)
                     {
@@ -287,7 +287,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            if (!this.WaitNKE.WaitOne(0x7d0))
+            if (!this.WaitNKE.WaitOne(2000))
             {
                 this.bWaitAnswer = false;
                 this.TslResult.Text = this.WaitErr;
@@ -328,7 +328,7 @@ namespace SollaNor
                     this.RfOut();
                 }
                 this.bWaitAnswer = true;
-                bool flag = this.WaitNKE.WaitOne(0x7d0);
+                bool flag = this.WaitNKE.WaitOne(2000);
                 this.bWaitAnswer = false;
                 if (flag)
                 {
@@ -443,7 +443,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -487,7 +487,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -520,7 +520,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -569,7 +569,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -602,7 +602,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -648,7 +648,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -703,7 +703,7 @@ namespace SollaNor
                 {
                     cmd.reserv[i] = srcptr[i];
                 }
-                cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 0x10);
+                cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 16);
                 int retry = 5;
                 while (true)
                 {
@@ -735,7 +735,7 @@ namespace SollaNor
                     }
                     this.TslResult.Text = string.Format("{0:X8}", this.RecInfo);
                     this.TslResult.Invalidate();
-                    bool flag = this.WaitNKE.WaitOne(0x7d0);
+                    bool flag = this.WaitNKE.WaitOne(2000);
                     this.bWaitAnswer = false;
                     if (!flag)
                     {
@@ -782,7 +782,7 @@ namespace SollaNor
             cmd.net_adr = Convert.ToUInt32(this.DevAddrBox.Text);
             cmd.Man = this.StringToMan(this.ItfManBox.Text);
             cmd.Version = Convert.ToUInt16(this.ItfVersBox.Text);
-            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 0x10);
+            cmd.CRC_B2 = this.WMB_CRC((byte*) &(cmd.Cmd), 16);
             cmd.CRC_B3 = this.WMB_CRC((byte*) &(cmd.dev_type), 6);
             this.WaitNKE.Reset();
             byte[] array = this.Serialize<CmdSerial>(cmd);
@@ -794,7 +794,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -848,7 +848,7 @@ namespace SollaNor
                         this.RfOut();
                     }
                     this.bWaitAnswer = true;
-                    bool flag = this.WaitNKE.WaitOne(0x7d0);
+                    bool flag = this.WaitNKE.WaitOne(2000);
                     this.bWaitAnswer = false;
                     if (flag)
                     {
@@ -908,7 +908,7 @@ namespace SollaNor
                     this.RfOut();
                 }
                 this.bWaitAnswer = true;
-                bool flag = this.WaitNKE.WaitOne(0x7d0);
+                bool flag = this.WaitNKE.WaitOne(2000);
                 this.bWaitAnswer = false;
                 if (flag)
                 {
@@ -985,7 +985,7 @@ namespace SollaNor
                 this.RfOut();
             }
             this.bWaitAnswer = true;
-            bool flag = this.WaitNKE.WaitOne(0x7d0);
+            bool flag = this.WaitNKE.WaitOne(2000);
             this.bWaitAnswer = false;
             if (flag)
             {
@@ -1006,7 +1006,7 @@ namespace SollaNor
             msg = new CmdMsg();
             msg.Head = this.SetCommonField(new CmdHead(), sizeof(CmdMsg) - 7);
             msg.Head.IdNum = uint.MaxValue;
-            msg.Head.CRC1 = this.WMB_CRC((byte*) &(msg.Head.CI_field), 0x10);
+            msg.Head.CRC1 = this.WMB_CRC((byte*) &(msg.Head.CI_field), 16);
             msg.Cmd = (ushort) UdCmd.UD_BROAD;
             this.sendCmd = UdCmd.UD_BROAD;
             msg.CRC_B2 = this.WMB_CRC((byte*) &(msg.Cmd), 2);

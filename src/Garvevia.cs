@@ -48,7 +48,7 @@ namespace SollaNor
         // смещения часового пояска относительно UTC
         public sbyte[] Timezone = { -12, -11, -10, -9, -8, -7, -6, -5, -4, -3, -2, -1, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
 
-        public byte[] ComBuf = new byte[1024]; // буфер ком порта
+        public byte[] ComBuf = new byte[BufferSize]; // буфер ком порта
         public byte[] RfBuf = new byte[256];   // буфер передачи радиосообщения
 
         String path = String.Empty;                 // рабочая директория
