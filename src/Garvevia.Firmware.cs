@@ -57,6 +57,7 @@ namespace SollaNor
                 Application.DoEvents();
                 ln = "    " + ln + "\r\n";
                 rsize = CreateStringCmd(ln, UdCmd.UD_PLLOAD);
+                if (rsize == 0) { PlRepeat = 6; break; }     // строка длиннее команды
                 
                 RF_Buff[35] = (byte)(PlPos & 0x000000FF);
                 RF_Buff[36] = (byte)((PlPos & 0x0000FF00) >> 8);
@@ -88,7 +89,7 @@ namespace SollaNor
                 }
             }
 
-            if (PlRepeat > 5)  MessageBox.Show("Ошибка передачи программы", "Программирование", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            if (PlRepeat > 5 || (!ok && !Pdlg.bCancel))  MessageBox.Show("Ошибка передачи программы", "Программирование", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             else
             {
                 if (Pdlg.bCancel) MessageBox.Show("Программирование прервано пользователем", "Программирование", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -118,6 +119,7 @@ namespace SollaNor
         private unsafe int CreateStringCmd(string msg, UdCmd cmd)
         {
             int mlen = msg.Length;
+            if (mlen > 11 + 8 * 16) return 0;   // не помещается в str1..str9
             int count = mlen - 11;
             int Parts = 0;
             int last = 0;
@@ -139,6 +141,7 @@ namespace SollaNor
             
 
             int PacketSize = rsize+1+2+2+Parts*2;
+            if (count > 0 && last == 0) PacketSize -= 2;   // последний блок полный - лишнего CRC нет
 
             StringCmd st = new StringCmd();
        

@@ -209,7 +209,7 @@ namespace SollaNor
                 if (result == DialogResult.Cancel) return result;
                 result = DialogResult.Ignore;
             }
-            bMatch = Regex.IsMatch(split[2], @"^[0-9]*$");
+            bMatch = Regex.IsMatch(split[2], @"^[0-9]+$");
             if (!bMatch)
             {
                 result = LineErrorMsg(linecount, line + "\r\nПараметр 'Версия' [ " + split[2] + " ]\r\nДолжен содержать только цифры");
@@ -217,7 +217,7 @@ namespace SollaNor
                 result = DialogResult.Ignore;
             }
             split[3] = split[3].ToUpper();
-            bMatch = Regex.IsMatch(split[3], @"^[a-zA-Z]+$");
+            bMatch = Regex.IsMatch(split[3], @"^[a-zA-Z]{3,}$");
             if (!bMatch)
             {
                result = LineErrorMsg(linecount, line + "\r\nПараметр 'Производитель' [ " + split[3] + " ]\r\nДолжен содержать только латинские буквы");
@@ -245,11 +245,12 @@ namespace SollaNor
             UInt32 id;
 
             int linecount = 0;
+            using (Reader)                      // файл закрывается при любом выходе из цикла
             while ((line = Reader.ReadLine()) != null)
             {
                 linecount++;
                 if (line.Length == 0) continue;
-                if ((line[0] == '/') && (line[1] == '/')) continue;
+                if (line.StartsWith("//")) continue;
                 result = CheckLine(linecount, line);
                 if (result == DialogResult.Cancel) return;
                 if (result == DialogResult.Ignore) continue;
@@ -317,8 +318,8 @@ namespace SollaNor
 
         private void btnWriteDeviceLen_Click(object sender, EventArgs e)
         {
-            UInt16 len = Convert.ToUInt16(RfLenBox.Text);
-            if(len<40)
+            UInt16 len;
+            if(!UInt16.TryParse(RfLenBox.Text, out len) || len<40)
             {
                 MessageBox.Show("Размер данных не может быть меньше 40 байт", "Ошибка размера",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -374,8 +375,8 @@ namespace SollaNor
 
         private void ThresBox_Validating(object sender, CancelEventArgs e)
         {
-            int thres = Convert.ToInt16(ThresBox.Text);
-            if ((thres < -8) || (thres > 7))
+            int thres;
+            if (!Int32.TryParse(ThresBox.Text, out thres) || (thres < -8) || (thres > 7))
             {
                 errorProvider.SetError(ThresBox, "Число длжно быть в пределах -8 ... +7");
                 return;
@@ -830,15 +831,16 @@ namespace SollaNor
           {
               uint cl;
               int nn = 0;
-              uint kk = 6;
+              uint kk = 1;
+              uint bcd = 0;
 
               for (int jj = 0; jj < 8; jj++)
               {
-                  cl = (val & (0xFu << (nn)))>>nn;
-                  if (cl > 9) val += kk;
-                  nn += 4; kk *= 16;
+                  cl = (val / kk) % 10;             // десятичная цифра
+                  bcd |= cl << nn;
+                  nn += 4; kk *= 10;
               }
-              return val;
+              return bcd;
           }
 
          private uint TextToHex(string txt)

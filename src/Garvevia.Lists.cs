@@ -111,7 +111,7 @@ namespace SollaNor
                 this.bWaitAnswer = false;
                 if (flag)
                 {
-                    this.ParsePacket();
+                    if (!this.ParsePacket()) this.TempView.Items[selectedIndex].Selected = false;   // не удаленный остается
                 }
                 else
                 {

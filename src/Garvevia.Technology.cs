@@ -327,7 +327,7 @@ namespace SollaNor
                 dlgres = DialogResult.Ignore;
             }
             // версия
-            bm = System.Text.RegularExpressions.Regex.IsMatch(split[2], @"^[0-9]*$");
+            bm = System.Text.RegularExpressions.Regex.IsMatch(split[2], @"^[0-9]+$");
             if (!bm)
             {
                 dlgres = LineErrorMsg(linecount, line + "\r\nПараметр 'Версия' [ " + split[2] + " ]" + "\r\nДолжен содержать только цифры");
@@ -336,7 +336,7 @@ namespace SollaNor
             }
             // производитель
             split[3] = split[3].ToUpper();
-            bm = System.Text.RegularExpressions.Regex.IsMatch(split[3],@"^[a-zA-Z]+$");
+            bm = System.Text.RegularExpressions.Regex.IsMatch(split[3],@"^[a-zA-Z]{3,}$");
             if (!bm)
             {
                 dlgres = LineErrorMsg(linecount, line + "\r\nПараметр 'Производитель' [ " + split[3] + " ]" + "\r\nДолжен содержать только латинские буквы");
@@ -357,11 +357,12 @@ namespace SollaNor
             StreamReader sr = new StreamReader(fname, System.Text.Encoding.GetEncoding(1251));
             string line;
             int linecount = 0;
+            using (sr)                          // файл закрывается при любом выходе из цикла
             while ((line = sr.ReadLine()) != null)
             {
                 linecount++;
                 if (line.Length == 0) continue; 	// Пустая строка, пропускаем
-                if (line[0] == '/' && line[1] == '/') continue; // Это комментарии - пропускаем
+                if (line.StartsWith("//")) continue; // Это комментарии - пропускаем
                 res = CheckItfLine(linecount, line);
                 if (res == DialogResult.Cancel) return;
                 if (res == DialogResult.Ignore) continue;
@@ -524,13 +525,25 @@ namespace SollaNor
             long blen = str2.Length + len;
             string blenStr = string.Format("{0}", blen);
             header = pattern.Replace("ZYX", blenStr);
-            System.Windows.Forms.MessageBox.Show(head, "Ошибка", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
             CreateHeader();
+            System.Windows.Forms.MessageBox.Show(head, "Ошибка", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 
-            ConnectToServer();
-            PostHeader(head);
-            PostBody();
-            PostTail();
+            try
+            {
+                ConnectToServer();
+                PostHeader(head);
+                PostBody();
+                PostTail();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Ошибка обмена с сервером", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            finally
+            {
+                if (stream != null) stream.Close();
+                if (client != null) client.Close();
+            }
             /* --------------------
             *    Закрывает файл
             * --------------------*/
@@ -612,11 +625,12 @@ namespace SollaNor
             string line;
             Int32 linecount = 0;
             devindex = 0;
+            using (sr)                          // файл закрывается при любом выходе из цикла
             while ((line = sr.ReadLine()) != null)
             {
                 linecount++;
                 if (line.Length == 0) continue; 	// Пустая строка, пропускаем
-                if (line[0] == '/' && line[1] == '/') continue; // Это комментарии - пропускаем
+                if (line.StartsWith("//")) continue; // Это комментарии - пропускаем
                 res = CheckLine(linecount, line);
                 if (res == DialogResult.Cancel) return;
                 if (res == DialogResult.Ignore) continue;
@@ -909,7 +923,7 @@ namespace SollaNor
                 }
             }
 
-            if (sendcnt > 5)
+            if (sendcnt > 5 || (!ret && !prf.bCancel))
                 MessageBox.Show("Ошибка передачи программы", "Программирование", MessageBoxButtons.OK, MessageBoxIcon.Error);
             else
             {

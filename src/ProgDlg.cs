@@ -87,7 +87,6 @@ namespace SollaNor
 
         void ProgDlg_Load(object sender, EventArgs e)
         {
-            InitWorker();
         }
 
         private void btnBreak_Click(object sender, EventArgs e)

@@ -78,7 +78,7 @@ namespace SollaNor.Tests
         {
             string dir = Window.TempDir();
             string grm = Path.Combine(dir, "list.grm");
-            File.WriteAllLines(grm, new[] { "// список", "EM;55667788;2;SET", "XX;1;1;ABC", "GM;99887766;1;GAZ", "WM;1a;1;ABC", "HM;44444444;1;BTR" });
+            File.WriteAllLines(grm, new[] { "// список", "/", "EM;55667788;2;SET", "XX;1;1;ABC", "HM;1;;ABC", "WM;2;1;AB", "GM;99887766;1;GAZ", "WM;1a;1;ABC", "HM;44444444;1;BTR" });
             using (var ui = new Window())
             {
                 ui.Connect("77700001");
@@ -91,11 +91,11 @@ namespace SollaNor.Tests
                 AddDevice(ui, 4, "11223344", "1", "abc");
 
                 ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), grm);
-                ui.Press(DialogResult.OK);                                  // строка 3: пропустить
-                ui.Press(DialogResult.Cancel);                              // строка 5: прервать
+                for (int i = 0; i < 4; i++) ui.Press(DialogResult.OK);     // строки 2, 4, 5, 6: пропустить
+                ui.Press(DialogResult.Cancel);                              // строка 8: прервать
                 ui.Click("btnFromFile");
-                Assert.Contains(ui.Messages, m => m.Contains("Ошибка в строке 3"));
-                Assert.Contains(ui.Messages, m => m.Contains("Ошибка в строке 5"));
+                foreach (int line in new[] { 2, 4, 5, 6, 8 })
+                    Assert.Contains(ui.Messages, m => m.Contains("Ошибка в строке " + line));
                 string[] added = { "11223344", "55667788", "99887766" };
                 Assert.Equal(added, Window.Column(main, 2));
                 ui.Click("btnReadDevice");
@@ -190,7 +190,7 @@ namespace SollaNor.Tests
         {
             string dir = Window.TempDir();
             string file = Path.Combine(dir, "itf.grm");
-            File.WriteAllLines(file, new[] { "// интерфейсы", "EM Меркурий 200;123;1;ABC;CAN;5;9600", "PM СИПУ;456;2;SIP;RS485;7;19200" },
+            File.WriteAllLines(file, new[] { "// интерфейсы", "/", "EM Меркурий 200;123;1;ABC;CAN;5;9600", "EM Меркурий 200;789;;ABC;CAN;6;9600", "PM СИПУ;456;2;SIP;RS485;7;19200" },
                 System.Text.Encoding.GetEncoding(1251));
             using (var ui = new Window())
             {
@@ -225,6 +225,8 @@ namespace SollaNor.Tests
                 ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), file);
                 ui.Click("btnAddItfFromFile");
                 Assert.Contains(ui.Statuses, s => s.Contains("Прибор с номером \"00000123\" есть в списке"));
+                Assert.Contains(ui.Messages, m => m.Contains("Ошибка в строке 2"));
+                Assert.Contains(ui.Messages, m => m.Contains("Ошибка в строке 4"));
                 Assert.Equal(new[] { "00000123", "00000456" }, Window.Column(itf, 2));
                 Assert.Equal(new[] { "CAN", "RS485" }, Window.Column(itf, 5));
 

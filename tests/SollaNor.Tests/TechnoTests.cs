@@ -50,7 +50,10 @@ namespace SollaNor.Tests
                 ui.Click("btnWriteDeviceLen");
                 size.Text = "39";
                 ui.Click("btnWriteDeviceLen");
-                Assert.Equal(new[] { "Ошибка размера: Размер данных не может быть меньше 40 байт" }, ui.Messages);
+                size.Text = "";
+                ui.Click("btnWriteDeviceLen");
+                string refused = "Ошибка размера: Размер данных не может быть меньше 40 байт";
+                Assert.Equal(new[] { refused, refused }, ui.Messages);
                 ui.Click("btnReadDeviceLen");
                 Assert.Equal("100", size.Text);
                 size.Text = "64";
@@ -138,7 +141,10 @@ namespace SollaNor.Tests
         {
             string dir = Window.TempDir();
             string hex = Path.Combine(dir, "fw.hex");
-            File.WriteAllText(hex, String.Concat(Enumerable.Range(0, 12).Select(i => String.Format(":10{0:X4}000102030405060708090A0B0C0D0E0F{1:X2}\r\n", i * 16, i))));
+            File.WriteAllText(hex, String.Concat(Enumerable.Range(0, 12).Select(i => String.Format(":10{0:X4}000102030405060708090A0B0C0D0E0F{1:X2}\r\n", i * 16, i)))
+                + new string('A', 133) + "\r\n");                             // строка во все блоки команды
+            string longHex = Path.Combine(dir, "long.hex");
+            File.WriteAllText(longHex, new string('A', 134) + "\r\n");          // не помещается в команду
             string bin = Path.Combine(dir, "fw.bin");
             byte[] data = new byte[2 * 135 + 10];                     // последняя часть - 10 байт
             new Random(7).NextBytes(data);
@@ -156,6 +162,10 @@ namespace SollaNor.Tests
                 ui.Answer(f => ((Button)f.Controls["btnBreak"]).PerformClick());
                 ui.Click("btnOldLoad");
                 Assert.Contains("Программирование: Программирование прервано пользователем", ui.Messages);
+
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), longHex);
+                ui.Click("btnOldLoad");
+                Assert.Contains("Программирование: Ошибка передачи программы", ui.Messages);
 
                 ui.Connect("77700001");                                 // PM: двоичная загрузка
                 ui.Tab("tabTechno");
@@ -185,6 +195,11 @@ namespace SollaNor.Tests
 
                 ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), file);
                 ui.Click("btnFileToSave");
+                ui.Get<TextBox>("PortBox").Text = "1";                      // сервер не отвечает
+                ui.Click("btnSendToServer");
+                Assert.Contains("Ошибка: POST http://127.0.0.1/cgi-bin/hermes HTTP/1.1", ui.Messages.Last(m => m.StartsWith("Ошибка:")));
+                Assert.StartsWith("Ошибка обмена с сервером:", ui.Messages.Last());
+                ui.Get<TextBox>("PortBox").Text = Environment.GetEnvironmentVariable("GARVEVIA_SERVER_PORT");
                 ui.Click("btnSendToServer");
                 Assert.True(Window.WaitFor(() => File.Exists(received) && new FileInfo(received).Length == data.Length));
                 Assert.Equal(data, File.ReadAllBytes(received));
