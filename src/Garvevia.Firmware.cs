@@ -102,9 +102,9 @@ namespace SollaNor
         private bool SendRFBuf(int lsize)
         {
             ComPort.DiscardOutBuffer();
+            WaitNKE.Reset();
             ComPort.Write(RF_Buff, 0, lsize);                 // передать на устройство 
             bWaitAnswer = true;
-            WaitNKE.Reset();
 
             bool NKE = WaitNKE.WaitOne(2 * 1000); ///ждем ответ 
             bWaitAnswer = false;

@@ -946,7 +946,6 @@ namespace SollaNor
                 RfOut();
             }
             bWaitAnswer = true;
-            WaitNKE.Reset();
             bool result = WaitNKE.WaitOne(2000);
             bWaitAnswer = false;
             return result;

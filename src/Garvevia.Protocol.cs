@@ -78,6 +78,7 @@ namespace SollaNor
 			byte[] winbyte = Encoding.Convert(uni, win, unibyte);
 
 			int j = 0;
+			WaitNKE.Reset();
 			// данные
 			if (rest <= 0)
 			{
@@ -193,7 +194,6 @@ namespace SollaNor
 			// Ждем ответа
 
 			bWaitAnswer = true;
-			WaitNKE.Reset();
 			bool bRc = WaitNKE.WaitOne(rest <= 0 ? 2000 : 3000);
 			bWaitAnswer = false;
 
@@ -547,7 +547,6 @@ namespace SollaNor
 
 			// Ждем ответа
 			bWaitAnswer = true;
-			WaitNKE.Reset();
 			bool bResult = WaitNKE.WaitOne(2000);
 			bWaitAnswer = false;
 
@@ -610,7 +609,6 @@ namespace SollaNor
 
 			// Ждем ответа
 			bWaitAnswer = true;
-			WaitNKE.Reset();
 			bool bResult = WaitNKE.WaitOne(2000);
 			bWaitAnswer = false;
 
@@ -765,6 +763,7 @@ namespace SollaNor
 				// Ждем ответа
 				bWaitAnswer = true;
 				bool bResult = WaitNKE.WaitOne(2000);
+				bWaitAnswer = false;
 
 				if (bResult)
 				{
@@ -807,7 +806,6 @@ namespace SollaNor
 
 			// Ждем ответа
 			bWaitAnswer = true;
-			WaitNKE.Reset();
 			bool bRc = WaitNKE.WaitOne(2000);
 			bWaitAnswer = false;
 
@@ -836,7 +834,6 @@ namespace SollaNor
 
 			// Ждем ответа
 			bWaitAnswer = true;
-			WaitNKE.Reset();
 			bRc = WaitNKE.WaitOne(2000);
 			bWaitAnswer = false;
 
@@ -955,7 +952,13 @@ namespace SollaNor
 			cmd.DIFS = DIF_VAR;
 			cmd.VIFS = 0x7C;
 
-			byte vl = (byte)Convert.ToUInt16(POSTBox.Text);
+			UInt16 post;
+			if (!UInt16.TryParse(POSTBox.Text, out post))
+			{
+				MessageBox.Show("Смещение в минутах должно быть числом", "Ошибка смещения", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
+			byte vl = (byte)post;
 			byte fq = (byte)FreqBox.SelectedIndex;
 
 			cmd.val = (byte)((vl & 0x3F) | ((fq & 0x03) << 6));

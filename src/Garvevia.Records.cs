@@ -114,11 +114,12 @@ namespace SollaNor
                 string str = "";
                 logStr = "";
                 ResValue = 0;
+                x = 0;
                 byte b = MsgBuf[indx++];           // считаем DIF
                 ListDif.Add(b);
                 while ((b & 0x80) != 0)               // есть расширения
                 {
-                    if (indx > len)
+                    if (indx >= len)
                         return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
                     
                     b = MsgBuf[indx++];               // считаем
@@ -132,11 +133,13 @@ namespace SollaNor
                 }
                 logStr += "   DIB: " + p + "  VIB: 0x";
 
+                if (indx >= len)
+                    return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
                 b = MsgBuf[indx++];             // считаем VIF
                 ListVif.Add(b);
                 while ((b & 0x80) != 0)      // есть расширения
                 {
-                    if (indx > len)
+                    if (indx >= len)
                         return (ushort)eErrorHeader.ERROR_HDR_INVALID_MBUS_FORMAT;
                     
                     b = MsgBuf[indx++];          // считаем
@@ -250,7 +253,7 @@ namespace SollaNor
                         str = ResValue.ToString();
                         Val.size = 48;
                         Val.result = ResValue;
-                        logStr += string.Format("0x{0:x12}\r\n", (uint)ResValue);
+                        logStr += string.Format("0x{0:x12}\r\n", ResValue);
                         indx += 6;
                         break;
 
@@ -349,8 +352,8 @@ namespace SollaNor
                     case 1:
                         if (ListVif[0] == 0x6D)
                         { // дата и время
-                            ParseDateTime(x, ResValue);
-                            str = String.Format("{0:dd/MM/yyy  HH:mm:ss}", TimeResult);
+                            if (ParseDateTime(x, ResValue) == 0)
+                                str = String.Format("{0:dd/MM/yyy  HH:mm:ss}", TimeResult);
                             Val.val = str;
                             logStr += "   Date and Time: " + str + "\r\n";
                         }
@@ -403,11 +406,13 @@ namespace SollaNor
                                 Val.val = str;
                                 ListValue.Add(Val);
                                 logStr += "   Value: " + Val.val + "\r\n";
+                                OutLogStr(logStr);
                                 continue;
                             }
                             else if (ListVif[0] == 0x79)     // VOLUME_FLOW
                             {
                                 ListValue.Add(Val);
+                                OutLogStr(logStr);
                                 continue;
                             }
 
@@ -755,7 +760,7 @@ namespace SollaNor
                                         }
                                         else
                                         {
-                                            logStr = Val.result.ToString();
+                                            logStr += Val.result.ToString() + "\r\n";
                                             Val.titleId = Title_AsseblyNum;
                                         }
 
@@ -764,7 +769,6 @@ namespace SollaNor
                                         Val.prefixNum = 0;
                                         Val.val = str;
                                         Val.edId = 0;
-                                        Val.titleId = Title_FirmwareVer;
                                         ListValue.Add(Val);
                                         break;
 
@@ -999,6 +1003,7 @@ namespace SollaNor
             {
                 string s = String.Format(
                     "Ошибка параметра времени\r\nДень: {0}, Месяц: {1}, Год: {2}, Час: {3}, Мин: {4}, Сек: {5}", day, month, year, hour, min, sec);
+                logStr += "   " + s + "\r\n";
                 TimeResult = DateTime.Now;
                 return (ushort)eErrorHeader.ERROR_HDR_INVALID_DATE_TIME;
             }

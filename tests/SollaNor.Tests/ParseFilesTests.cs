@@ -54,5 +54,42 @@ namespace SollaNor.Tests
                 Assert.Contains("Уровень: -70", view);
             }
         }
+
+        // запись журнала одного водомера с данными data
+        static void Record(BinaryWriter w, params byte[] data)
+        {
+            w.Write((ushort)(8 + data.Length));
+            w.Write((ushort)0x0443); w.Write(0x12345678u); w.Write((byte)1); w.Write((byte)7);
+            w.Write(data);
+            w.Write((ushort)0);
+        }
+
+        [Fact]
+        public void UnusualRecordsKeepTheirTextAndBadDatesAreReported()
+        {
+            string dat = Path.Combine(Window.TempDir(), "G77700001.dat");
+            using (var w = new BinaryWriter(File.Create(dat)))
+            {
+                Record(w, 0x04, 0x13, 0x39, 0x30, 0, 0, 0x08, 0x13);            // без данных после записи с данными
+                Record(w, 0x01, 0xFD, 0x0E, 0x07);                              // номер сборки, не BCD
+                Record(w, 0x02, 0x6E, 0x07, 0x00);                              // VIF 0x6E
+                Record(w, 0x06, 0x13, 0, 0, 0, 0, 1, 0);                        // 48 бит больше 32
+                Record(w, 0x04, 0x6D, 0x1E, 0x0A, 0x00, 0x01);                  // день 0
+            }
+            using (var ui = new Window())
+            {
+                ui.Tab("tabRadio");
+                ui.Choose(ui.Get<OpenFileDialog>("openFileDialog1"), dat);
+                ui.Click("btnParseData");
+
+                string view = ui.Form.RfView.Text;
+                Assert.DoesNotContain("DIB: 0x08", view);
+                Assert.Contains("DIB: 0x01  VIB: 0xFD0E  VAL: 7", view);
+                Assert.Contains("VIB: 0x6E  VAL: 0007\r\n   Value: 7", view);
+                Assert.Contains("VAL: 0x000100000000", view);
+                Assert.Contains("Ошибка параметра времени\r\nДень: 0, Месяц: 1", view);
+                Assert.DoesNotContain(System.String.Format("Date and Time: {0:dd/MM/yyy}", System.DateTime.Now), view);
+            }
+        }
     }
 }

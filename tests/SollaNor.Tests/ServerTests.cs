@@ -56,6 +56,9 @@ namespace SollaNor.Tests
                 ui.Click("btnPostRead");
                 Assert.Equal("15", offset.Text);
                 Assert.Equal(2, freq.SelectedIndex);
+                offset.Text = "";
+                ui.Click("btnPostWrite");
+                Assert.Equal(new[] { "Ошибка смещения: Смещение в минутах должно быть числом" }, ui.Messages);
 
                 ComboBox period = ui.Get<ComboBox>("PeriodBox");
                 CheckBox even = ui.Get<CheckBox>("chbEvenHour");
